@@ -1,7 +1,7 @@
 namespace Briverix.Easylabel.SoftwareProtection
 {
 	using Briverix.Easylabel.CSharpLibrary;
-	using Briverix.Easylabel.Initialize.StartUp;
+	using static Briverix.Easylabel.Initialize.StartUp;
 	using Briverix.Easylabel.Language;
 
 	class BriverixWibukeyDataConverter

@@ -8,8 +8,14 @@
 #include <string.h>
 #include <unistd.h>
 #include <errno.h>
+#include <stdlib.h>
+#include <stdint.h>
+#include <stddef.h>
 
 typedef int BOOL;
+
+/* The session this process runs in; the console's session is the same one. */
+#define DESKTOP_SESSION 1u
 
 /* dbghelp.dll: writes "pid, process name, dump type" to the file handle (a file descriptor). */
 BOOL MiniDumpWriteDump(void *hProcess, unsigned int pid, long hFile, unsigned int dumpType,
@@ -34,4 +40,87 @@ BOOL MiniDumpWriteDump(void *hProcess, unsigned int pid, long hFile, unsigned in
     if (write((int)hFile, record, (size_t)n) != n)
         return 0;
     return 1;
+}
+
+/* kernel32.dll: a Windows 10 workstation, no terminal server suite. */
+typedef struct {
+    uint32_t dwOSVersionInfoSize, dwMajorVersion, dwMinorVersion, dwBuildNumber, dwPlatformId;
+    char szCSDVersion[128];
+    uint16_t wServicePackMajor, wServicePackMinor, wSuiteMask;
+    uint8_t wProductType, wReserved;
+} OSVERSIONINFOEX;
+
+BOOL GetVersionEx(OSVERSIONINFOEX *info)
+{
+    size_t size = info->dwOSVersionInfoSize;
+    OSVERSIONINFOEX v = { 0 };
+
+    if (size != sizeof v && size != offsetof(OSVERSIONINFOEX, wServicePackMajor)) {
+        errno = 122; /* ERROR_INSUFFICIENT_BUFFER */
+        return 0;
+    }
+    v.dwOSVersionInfoSize = (uint32_t)size;
+    v.dwMajorVersion = 10;
+    v.dwBuildNumber = 19045;
+    v.dwPlatformId = 2;        /* VER_PLATFORM_WIN32_NT */
+    v.wSuiteMask = 0x0100;     /* VER_SUITE_SINGLEUSERTS: a plain desktop */
+    v.wProductType = 1;        /* VER_NT_WORKSTATION */
+    memcpy(info, &v, size);
+    return 1;
+}
+
+typedef struct {
+    uint16_t wProcessorArchitecture, wReserved;
+    uint32_t dwPageSize;
+    void *lpMinimumApplicationAddress, *lpMaximumApplicationAddress;
+    uintptr_t dwActiveProcessorMask;
+    uint32_t dwNumberOfProcessors, dwProcessorType, dwAllocationGranularity;
+    uint16_t wProcessorLevel, wProcessorRevision;
+} SYSTEM_INFO;
+
+void GetNativeSystemInfo(SYSTEM_INFO *info)
+{
+    memset(info, 0, sizeof *info);
+#if defined(__x86_64__)
+    info->wProcessorArchitecture = 9;  /* PROCESSOR_ARCHITECTURE_AMD64 */
+#elif defined(__aarch64__)
+    info->wProcessorArchitecture = 12; /* PROCESSOR_ARCHITECTURE_ARM64 */
+#else
+    info->wProcessorArchitecture = 0;  /* PROCESSOR_ARCHITECTURE_INTEL */
+#endif
+    info->dwPageSize = (uint32_t)sysconf(_SC_PAGESIZE);
+    info->dwNumberOfProcessors = (uint32_t)sysconf(_SC_NPROCESSORS_ONLN);
+    info->dwAllocationGranularity = 65536;
+}
+
+uint32_t GetCurrentProcessId(void)
+{
+    return (uint32_t)getpid();
+}
+
+BOOL ProcessIdToSessionId(uint32_t pid, uint32_t *session)
+{
+    *session = DESKTOP_SESSION;
+    return 1;
+}
+
+uint32_t WTSGetActiveConsoleSessionId(void)
+{
+    return DESKTOP_SESSION;
+}
+
+/* wtsapi32.dll: the current session is the console's. */
+BOOL WTSQuerySessionInformation(void *server, int sessionId, int infoClass, void **buffer, uint32_t *bytes)
+{
+    uint32_t *id = malloc(sizeof *id);
+
+    *id = DESKTOP_SESSION;
+    *buffer = id;
+    *bytes = sizeof *id;
+    return 1;
+}
+
+void WTSFreeMemory(void *memory)
+{
+    free(memory);
 }

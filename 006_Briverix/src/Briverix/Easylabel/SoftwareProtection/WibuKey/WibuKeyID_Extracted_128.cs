@@ -592,33 +592,6 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 	}
 
 	/// <summary>
-	/// The values are ordinals from 0. Only append new editions, because inserting one renumbers
-	/// the ones after it. Invalid is 0, which is the default of an unset field.
-	/// </summary>
-	public enum ProgramType
-	{
-		Invalid,
-		BriverixSuper,
-		Reseller,
-		PrintOnly,
-		TerminalServer,
-		BriverixStart,
-		GallarexStart,
-		LanverelStart,
-		Silver,
-		Gold,
-		Platinum,
-		PlatinumDemo,
-		MultiUser,
-		LanverelStartApolloOnly,
-		LanverelStartFargoOnly,
-		LanverelStartTSCOnly,
-		NetPrintServer,
-		IxvatorStart,
-		Professional
-	}
-
-	/// <summary>
 	/// Local is 0, so an unset value reads as Local, not Invalid.
 	/// </summary>
 	public enum ProtectionLocationType
