@@ -124,3 +124,55 @@ void WTSFreeMemory(void *memory)
 {
     free(memory);
 }
+
+/* kernel32.dll LoadLibrary: the runtime's modules are "loaded"; any non-null handle will do. */
+void *LoadLibrary(const char *name)
+{
+    return (void *)1;
+}
+
+/*
+ * WkWin32/64.dll, WkExt32/64.dll: the dongle runtime, present, finding no key. The local system
+ * and any server can be accessed; they have no ports and no keys. A call that needs a key fails
+ * with ERROR_SERIAL_NOT_FOUND (18) as the last error.
+ */
+#define WKB_ERROR_SERIAL_NOT_FOUND 18
+static int wkbLastError;
+
+static int NoKey(void)
+{
+    wkbLastError = WKB_ERROR_SERIAL_NOT_FOUND;
+    return 0;
+}
+
+int WkbAccess2(unsigned int flCtrl, void *pvCtrl) { wkbLastError = 0; return 1; }
+int WkbRelease2(int hwkbsys) { return 1; }
+int WkbGetVersion3(int hwkbsys) { return 0x0600; }
+int WkbGetLastError(void) { return wkbLastError; }
+int WkbSetLastError(int idError) { int previous = wkbLastError; wkbLastError = idError; return previous; }
+int WkxGetLastError(void) { return wkbLastError; }
+
+/* An empty '|'-separated list. */
+int WkbEnumPorts2(int hwkbsys, unsigned int flCtrl, char *abDest, unsigned int cchDest)
+{
+    if (cchDest > 0)
+        abDest[0] = '\0';
+    return 1;
+}
+
+int WkbEnumServers2(unsigned int flCtrl, char *pszDest, unsigned int cchDest)
+{
+    return WkbEnumPorts2(0, flCtrl, pszDest, cchDest);
+}
+
+/* A port with no keys: cBox and the serials are zero. */
+int WkbListPort2(int hwkbsys, unsigned int flCtrl, const char *pszPort, void *wkbbxl, unsigned int cbDest)
+{
+    memset(wkbbxl, 0, cbDest);
+    return 1;
+}
+
+int WkbOpen2(int hwkbsys, unsigned int flCtrl, const char *pszPort, int lFirmCode, int lUserCode, void *pvCtrl) { return NoKey(); }
+int WkbListBox2(int hwkbsys, unsigned int flCtrl, const char *pszPort, void *pwkbsr, void *pvDest, unsigned int cbDest) { return NoKey(); }
+int WkbQuerySystem2(int hwkbsys, unsigned int flCtrl, void *pvDest, unsigned int cbDest) { return NoKey(); }
+int WkxGetRemoteContext2(void *pwkxRtc, void *pwkxStatus) { return NoKey(); }

@@ -5,7 +5,6 @@ using System.Text;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
 using System.Runtime.Versioning;
-using WibuKeyID;
 
 namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 {
@@ -246,6 +245,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 		ERROR_NET_USER_CANCELLED,
 		ERROR_NET_DATA_TOO_COMPLEX,
 		ERROR_SERVER_NOT_FOUND,
+		ERROR_NET_TIME_ELAPSED,
+		ERROR_NET_CONNECTION_LOST,
 		ERROR_NO_KRNL_DRIVER = 128,
 		ERROR_KRNL_COMMUNICATION
 	}
