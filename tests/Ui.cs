@@ -111,6 +111,12 @@ static class Ui
         control.Invoke(act);
     }
 
+    /// <summary>Runs the action on the window's thread without waiting, for one that opens a modal window.</summary>
+    public static void Post(Control control, Action act)
+    {
+        control.BeginInvoke(act);
+    }
+
     /// <summary>Puts the host stand-ins first on PATH and returns a fresh log of their calls.</summary>
     public static string UseHostStubs()
     {

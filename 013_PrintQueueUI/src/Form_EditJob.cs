@@ -454,7 +454,7 @@ namespace printQueueUI
                 m_jobPara.m_holdJob.m_State = 0;
 
             m_jobPara.m_primaryPrinter.m_Active = true;
-            if (this.comboBox_Printer.SelectedItem == StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_PRINT_TO_FILE))
+            if (this.comboBox_Printer.SelectedItem == StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_PTO_FILE))
                 m_jobPara.m_primaryPrinter.m_State = m_jobPara.m_printFileNumber.m_State;
             else
                 m_jobPara.m_primaryPrinter.m_State = getPrinterIndex((string)this.comboBox_Printer.SelectedItem);

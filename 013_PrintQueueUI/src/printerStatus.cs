@@ -86,10 +86,10 @@ namespace printQueueUI
         /// Zero-terminated list of function codes this form can offer; every loop over it stops at
         /// the 0, which no prtrModelFun member uses. Index 0 (PFN_ONE) belongs to the Quit button.
         /// </summary>
-        private byte[] prtrFunctionList = new byte[]{(byte)prtrModelFun.PFN_ONE, (byte)prtrModelFun.PFN_PAUSE,
-        (byte)prtrModelFun.PFN_UNPAUSE, (byte)prtrModelFun.PFN_RECALIBRATE, (byte)prtrModelFun.PFN_PRINTTEST, 
-        (byte)prtrModelFun.PFN_CANCELPRINTER, (byte)prtrModelFun.PFN_RESETPRINTER, (byte)prtrModelFun.PFN_SETPRINTERCLOCK,
-        (byte)prtrModelFun.PFN_MEMORYCARD, (byte)prtrModelFun.PFN_FORMFEED, (byte)prtrModelFun.PFN_HARDWARERESET, 
+        private byte[] prtrFunctionList = new byte[]{(byte)prtrModelFun.PFN_ONE, (byte)prtrModelFun.PFN_CANCELPRINT,
+        (byte)prtrModelFun.PFN_CANCELPRINTER, (byte)prtrModelFun.PFN_GETSTATUS, (byte)prtrModelFun.PFN_RECALIBRATE,
+        (byte)prtrModelFun.PFN_PAUSE, (byte)prtrModelFun.PFN_UNPAUSE, (byte)prtrModelFun.PFN_PRINTERSTATUS,
+        (byte)prtrModelFun.PFN_HARDWARERESET, (byte)prtrModelFun.PFN_SETPRINTERCLOCK, (byte)prtrModelFun.PFN_ENTERDUMP,
         (byte)prtrModelFun.PFN_PRINTHEADMILEAGE, 0};
         /// <summary>
         /// Indexed in parallel with prtrFunctionList: entry i labels the button for
@@ -350,7 +350,8 @@ namespace printQueueUI
         /// </summary>
         private void deleteStatusFromListView()
         {
-            foreach (ListViewItem item in StatusView.Items)
+            // A copy is walked, since removing an item from the list being walked skips the next one.
+            foreach (ListViewItem item in new System.Collections.ArrayList(StatusView.Items))
             {
                 if ( !(item.Text == StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.TEXT_PRINTER_STATUS_NAME)) &&
                      !(item.Text == StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.TEXT_PRINTER_STATUS_MODEL) ) )

@@ -176,3 +176,7 @@ int WkbOpen2(int hwkbsys, unsigned int flCtrl, const char *pszPort, int lFirmCod
 int WkbListBox2(int hwkbsys, unsigned int flCtrl, const char *pszPort, void *pwkbsr, void *pvDest, unsigned int cbDest) { return NoKey(); }
 int WkbQuerySystem2(int hwkbsys, unsigned int flCtrl, void *pvDest, unsigned int cbDest) { return NoKey(); }
 int WkxGetRemoteContext2(void *pwkxRtc, void *pwkxStatus) { return NoKey(); }
+
+/* user32.dll: bringing a window forward always succeeds. */
+BOOL SetForegroundWindow(void *hWnd) { return 1; }
+BOOL ShowWindow(void *hWnd, int nCmdShow) { return 1; }

@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using Briverix.Easylabel.CSharpLibrary;
+using Briverix.Easylabel.Features;
+using Briverix.Easylabel.Initialize;
+
+namespace printQueueUI
+{
+	/// <summary>
+	/// Help > About: the suite's about box for the print server's edition, in the language the
+	/// program runs in.
+	/// </summary>
+	public class AboutBox : EasylabelAboutBox
+	{
+		public AboutBox()
+			: base(ProgramType.EasylabelNetPrintServer, StartUp.MSGStrings.LanguageFileName, Application.ProductVersion, 0, 0)
+		{
+		}
+	}
+}
