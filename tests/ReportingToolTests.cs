@@ -60,33 +60,33 @@ public class ReportingToolTests
     {
         Ui.Run(() =>
         {
-        using (var programs = new FormCrashDumpPrograms())
-        {
-            programs.Show();
-            Ui.Find<TextBox>(programs, "textBoxAddItem").Text = "/opt/easy/labeltest.exe";
-            Ui.Find<Button>(programs, "buttonAdd").PerformClick();
-            Assert.Contains("labeltest.exe", CrashDumpConfig.GetConfiguredAppNames());
-
-            using (var edit = new FormCrashDumpConfig("labeltest.exe"))
+            using (var programs = new FormCrashDumpPrograms())
             {
-                edit.Show();
-                Ui.Find<TextBox>(edit, "textBoxFolder").Text = "/var/dumps";
-                Ui.Find<NumericUpDown>(edit, "numericUpDownCount").Value = 3;
-                Ui.Find<ComboBox>(edit, "comboBoxType").SelectedItem = CrashDumpType.Full;
-                Ui.Find<Button>(edit, "buttonOK").PerformClick();
-            }
-            var config = new CrashDumpConfig("labeltest.exe");
-            config.Read();
-            Assert.True(config.Enabled);
-            Assert.Equal("/var/dumps", config.DumpFolder);
-            Assert.Equal(3u, config.DumpCount);
-            Assert.Equal(CrashDumpType.Full, config.DumpType);
+                programs.Show();
+                Ui.Find<TextBox>(programs, "textBoxAddItem").Text = "/opt/easy/labeltest.exe";
+                Ui.Find<Button>(programs, "buttonAdd").PerformClick();
+                Assert.Contains("labeltest.exe", CrashDumpConfig.GetConfiguredAppNames());
 
-            var list = Ui.Find<ListBox>(programs, "listBoxExisting");
-            list.SelectedItem = "labeltest.exe";
-            Ui.Find<Button>(programs, "buttonRemove").PerformClick();
-            Assert.DoesNotContain("labeltest.exe", CrashDumpConfig.GetConfiguredAppNames());
-        }
+                using (var edit = new FormCrashDumpConfig("labeltest.exe"))
+                {
+                    edit.Show();
+                    Ui.Find<TextBox>(edit, "textBoxFolder").Text = "/var/dumps";
+                    Ui.Find<NumericUpDown>(edit, "numericUpDownCount").Value = 3;
+                    Ui.Find<ComboBox>(edit, "comboBoxType").SelectedItem = CrashDumpType.Full;
+                    Ui.Find<Button>(edit, "buttonOK").PerformClick();
+                }
+                var config = new CrashDumpConfig("labeltest.exe");
+                config.Read();
+                Assert.True(config.Enabled);
+                Assert.Equal("/var/dumps", config.DumpFolder);
+                Assert.Equal(3u, config.DumpCount);
+                Assert.Equal(CrashDumpType.Full, config.DumpType);
+
+                var list = Ui.Find<ListBox>(programs, "listBoxExisting");
+                list.SelectedItem = "labeltest.exe";
+                Ui.Find<Button>(programs, "buttonRemove").PerformClick();
+                Assert.DoesNotContain("labeltest.exe", CrashDumpConfig.GetConfiguredAppNames());
+            }
         });
     }
 
