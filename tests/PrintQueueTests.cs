@@ -94,7 +94,7 @@ public class PrintQueueTests : IDisposable
     }
 
     [Fact]
-    public void ConnectListsPrintersAndJobsAndExitEnds()
+    public void ConnectListsPrintersAndJobsAndExitSavesTheWindow()
     {
         Assert.Equal(new[] { "101", "shipping.fmt", "Shipping labels", "1", "WAITING", "20", "20" }, Rows()[0]);
         Assert.Equal("FROZEN", Status("103"));
@@ -103,13 +103,6 @@ public class PrintQueueTests : IDisposable
         Assert.Contains("Zebra ZM400 (/dev/usb/lp0)", printers[0]);
 
         Click("exitToolStripMenuItem");
-        Assert.True(program.Wait(20000), "the program did not end");
-    }
-
-    [Fact]
-    public void ClosingTheWindowSavesItsGeometry()
-    {
-        Ui.Post(queue, queue.Close);
         Assert.True(program.Wait(20000), "the program did not end");
         using (var key = Registry.CurrentUser.OpenSubKey(@"Software\Briverix\PrintQueueUI"))
             Assert.NotEmpty(key.GetValueNames());

@@ -326,7 +326,8 @@ namespace printQueueUI
 
 		private void exitToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Application.Exit();			
+			// Closing the main window ends the program through FormClosed, which saves the window.
+			this.Close();
 		}	
 		#endregion
 		private void InsertJobToListview(JobInfo job, int index)
