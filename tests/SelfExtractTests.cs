@@ -62,6 +62,7 @@ public class SelfExtractTests
             ("step.sh", "echo \"$@\" >> '" + steps + "'\n[ \"$1\" = fail ] && exit 3\nexit 0\n"));
         AddUninstaller("OldEasy", "EASYLABEL 7.0.1950", "MsiExec.exe /I{0LD-EASY}");
         AddUninstaller("NewEasy", "EASYLABEL 7.0.1999", "MsiExec.exe /I{NEW-EASY}");
+        AddUninstaller("OldSetup", "EASYLABEL 6.0.1800", @"C:\Old\uninst.exe /S");
         AddUninstaller("Engine", "Microsoft Access database engine 2016", "MsiExec.exe /X{ENGINE}");
         try
         {
@@ -86,6 +87,7 @@ public class SelfExtractTests
         var calls = File.ReadAllLines(log);
         Assert.Contains("msiexec.exe /X {ENGINE} /qb", calls);
         Assert.Contains("msiexec.exe /X {0LD-EASY} /qb", calls);
+        Assert.Contains(@"cmd /C C:\Old\uninst.exe /S", calls);
         Assert.DoesNotContain(calls, c => c.Contains("NEW-EASY"));
     }
 

@@ -91,7 +91,7 @@ static class Ui
     {
         Form form = null;
         var watch = Stopwatch.StartNew();
-        while ((form = OpenForm(match)) == null || !form.IsHandleCreated)
+        while ((form = OpenForm(match)) == null || !form.IsHandleCreated || !form.Visible)
         {
             Assert.True(watch.Elapsed.TotalSeconds < seconds, "timed out waiting for a window");
             if (program != null && program.IsCompleted) program.GetAwaiter().GetResult();
