@@ -177,6 +177,67 @@ int WkbListBox2(int hwkbsys, unsigned int flCtrl, const char *pszPort, void *pwk
 int WkbQuerySystem2(int hwkbsys, unsigned int flCtrl, void *pvDest, unsigned int cbDest) { return NoKey(); }
 int WkxGetRemoteContext2(void *pwkxRtc, void *pwkxStatus) { return NoKey(); }
 
+/*
+ * WibuCm32/64.dll: the CodeMeter runtime, present, finding no container. The subsystem (Ctrl bit
+ * 0x80000) can be accessed and has no boxes; every access to a container or licence, and every call
+ * that needs one, fails with "not found" (200; 201 when the box list is asked for). The access struct
+ * starts with its Ctrl word, as 006's CMACCESS2 lays it out.
+ */
+#define CM_SUBSYSTEM 0x80000u
+#define CM_NOT_FOUND 200
+#define CM_NO_BOXES 201
+static int cmLastError;
+
+static int CmNotFound(int error)
+{
+    cmLastError = error;
+    return 0;
+}
+
+void *CmAccess2(unsigned int flCtrl, const uint32_t *cmacc)
+{
+    if (cmacc != NULL && (cmacc[0] & CM_SUBSYSTEM)) {
+        cmLastError = 0;
+        return (void *)1;
+    }
+    CmNotFound(CM_NOT_FOUND);
+    return NULL;
+}
+
+int CmRelease(void *hcmse) { return 1; }
+int CmGetLastErrorCode(void) { return cmLastError; }
+
+int CmGetLastErrorText(unsigned int flCtrl, char *pszErrorText, unsigned int cbErrorText)
+{
+    int n = snprintf(pszErrorText, cbErrorText, "CodeMeter error %d: %s", cmLastError,
+                     cmLastError == 0 ? "no error" : "no CodeMeter container found");
+    return n < 0 ? 0 : n;
+}
+
+int CmGetBoxes(void *hcmse, unsigned int idPort, void *cmBoxInfo, unsigned int numBoxes) { return CmNotFound(CM_NO_BOXES); }
+int CmGetBoxContents(void *hcmse, unsigned int flCtrl, unsigned int ulFirmCode, const void *pcmBoxInfo, void *pcmBoxEntry, unsigned int cbBoxEntry) { return CmNotFound(CM_NOT_FOUND); }
+int CmGetInfo(void *hcmse, unsigned int flCtrl, void *pvDest, unsigned int destSize) { return CmNotFound(CM_NOT_FOUND); }
+int CmGetRemoteContext2(void *hcmse, unsigned int flCtrl, const void *pvRacFile, const void *pFirmCodes, unsigned int numCodes) { return CmNotFound(CM_NOT_FOUND); }
+int CmActLicenseControl(void *hcmse, unsigned int flCtrl, void *pvData, unsigned int cbData, void *pvReturn, unsigned int cbReturn) { return CmNotFound(CM_NOT_FOUND); }
+int CmLtCleanup(void *hcmse, unsigned int flCtrl) { return CmNotFound(CM_NOT_FOUND); }
+
+int CmGetRemoteContextBuffer(void *hcmBox, unsigned int flCtrl, const uint32_t *pulFirmCodes, unsigned int cbFirmCodes,
+                             void *pvMemBuffer, unsigned int cbMemBuffer, int *pcbWritten)
+{
+    *pcbWritten = 0;
+    return CmNotFound(CM_NOT_FOUND);
+}
+
+/* No licence file is taken: no container is made, the result and its count are zero. */
+int CmExecuteRemoteUpdate(void *hcmse, unsigned int flCtrl, const void *pMemBuffer, unsigned int cbMemBuffer,
+                          const void *pCmFasSelect, unsigned int cbCmFasSelect, void *pCmFasResult,
+                          unsigned int cbCmFasResult, int *pcbCmFasResultCount)
+{
+    if (pcbCmFasResultCount != NULL)
+        *pcbCmFasResultCount = 0;
+    return CmNotFound(CM_NOT_FOUND);
+}
+
 /* user32.dll: bringing a window forward always succeeds. */
 BOOL SetForegroundWindow(void *hWnd) { return 1; }
 BOOL ShowWindow(void *hWnd, int nCmdShow) { return 1; }

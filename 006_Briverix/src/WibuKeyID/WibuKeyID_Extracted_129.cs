@@ -11,6 +11,7 @@ namespace WibuKeyID
 	/// </summary>
 	internal enum LicenseReceiptStatus
 	{
+		None = 0,
 		Pending = 1346719300,
 		Done = 1146048069
 	}
@@ -20,6 +21,7 @@ namespace WibuKeyID
 	/// </summary>
 	internal enum LicenseReceiptType
 	{
+		Null = 0,
 		Delete = 1145392197
 	}
 }

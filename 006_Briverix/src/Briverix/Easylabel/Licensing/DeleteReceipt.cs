@@ -8,6 +8,7 @@ namespace Briverix.Easylabel.Licensing
     using System.Xml.Serialization;
     using System.Security.Cryptography;
     using System.Resources;
+    using WibuKeyID;
 
 
     /// <summary>
@@ -47,7 +48,7 @@ namespace Briverix.Easylabel.Licensing
 
     }
 
-    internal class DeleteReceipt : LicenseReceipt
+    internal class DeleteReceipt : LicenseReceipt, IDisposable
     {
 
         public DeleteReceiptData Data { get; set; } = new DeleteReceiptData();
@@ -74,6 +75,24 @@ namespace Briverix.Easylabel.Licensing
         }
 
         public DeleteReceipt(string path) : this() { Load(path); }
+
+        public DeleteReceipt(DeleteReceiptData data) : this() { Data = data; }
+
+        /// <summary>
+        /// Writes the pending receipt to the desktop; an existing receipt of the same serial is kept.
+        /// </summary>
+        public void Write() => Save(DefaultPath);
+
+        public void UpdateStatus(LicenseReceiptStatus status)
+        {
+            Status = status;
+            Save(DefaultPath, true);
+        }
+
+        /// <summary>
+        /// Nothing is held open between writes.
+        /// </summary>
+        public void Dispose() { }
 
         override public void Load(string path)
         {

@@ -4,6 +4,7 @@ using System.Text;
 using System.Security.Cryptography;
 using System.Resources;
 using System.Reflection;
+using WibuKeyID;
 
 namespace Briverix.Easylabel.Licensing
 {
@@ -203,7 +204,7 @@ namespace Briverix.Easylabel.Licensing
 
         private static byte[] GetEncryptKey()
         {
-            ResourceManager rm = new ResourceManager("Briverix.Easylabel.Licensing.LicenseReceipt", typeof(LicenseReceipt).Assembly);
+            ResourceManager rm = new ResourceManager("LicenseTool.Properties.Resources", typeof(LicenseReceipt).Assembly);
             return (byte[])rm.GetObject("RcptKey");
         }
 

@@ -1,3 +1,4 @@
+using Briverix.Easylabel.CSharpLibrary;
 using System.Linq;
 using System.Windows.Forms;
 

@@ -1,3 +1,4 @@
+using Briverix.Easylabel.CSharpLibrary;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;
@@ -357,7 +358,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             }
             catch
             {
-                var resources = new System.Resources.ResourceManager("WibuKeyID.Properties.Resources", System.Reflection.Assembly.GetExecutingAssembly());
+                var resources = new System.Resources.ResourceManager("LicenseTool.Properties.Resources", System.Reflection.Assembly.GetExecutingAssembly());
                 keyXml = resources.GetString("KeyID_xml");
             }
 
@@ -573,7 +574,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 
             try
             {
-                using (var receipt = new WibuKeyID.DeleteReceipt(new WibuKeyID.DeleteReceiptData
+                using (var receipt = new Licensing.DeleteReceipt(new Licensing.DeleteReceiptData
                 {
                     ProgramType = licenseInfoControl.ProgramType,
                     Serial = license.wkSN,

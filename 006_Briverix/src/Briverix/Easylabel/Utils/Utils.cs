@@ -1,0 +1,4 @@
+// Named by DeleteReceipt.cs's using line; nothing from it is used yet.
+namespace Briverix.Easylabel.Utils
+{
+}
