@@ -454,8 +454,9 @@ namespace Briverix.XML.Monitor
 		private void exitMenuItem_Click(object sender, System.EventArgs e)
 		{
 			// Hiding the icon first removes it from the tray immediately, before the application
-			// exits.
+			// exits. OnClosing lets the window close, as at the end of a Windows session.
 			this.myNotifyIcon.Visible = false;
+			endSessionPending = true;
 			Application.Exit();
 		}
 
@@ -478,10 +479,9 @@ namespace Briverix.XML.Monitor
 				this.monitoredPathLabel.Text = "Monitored Path: " + 
 					(this.easyXMLFileSystemWatcher.Path = myConfig.MonitoredPath);
 
-				// This replaces the LastWrite-only filter set in init_SystemFileWatcher, so access
-				// times also raise Changed.
-				this.easyXMLFileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite |
-					NotifyFilters.LastAccess;
+				// Only writes raise Changed: the monitor's own reading of a file must not queue it
+				// again.
+				this.easyXMLFileSystemWatcher.NotifyFilter = NotifyFilters.LastWrite;
 			}
 			else
 			{

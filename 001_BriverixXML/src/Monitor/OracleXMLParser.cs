@@ -21,11 +21,11 @@ namespace Briverix.XML.Monitor
 		public OracleXMLParser(string XMLFileName, EventLog LogToUse) : base(XMLFileName, LogToUse)
 		{
 			XmlReaderSettings settings = new XmlReaderSettings();
-			// The DTD is parsed and validated, but with no resolver nothing outside the file is
-			// fetched.
+			// The DTD is parsed and validated; an external one (label.dtd) is read from beside
+			// the file.
 			settings.DtdProcessing = DtdProcessing.Parse;
 			settings.ValidationType = ValidationType.DTD;
-			settings.XmlResolver = null;
+			settings.XmlResolver = new XmlUrlResolver();
 			// Validation errors are logged and clear XMLFileParsed; reading still goes on after
 			// them.
 			settings.ValidationEventHandler += new ValidationEventHandler(ValidationFailed); 
