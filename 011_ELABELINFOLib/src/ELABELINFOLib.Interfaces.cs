@@ -22,8 +22,8 @@ namespace ELABELINFOLib
     }
 
     /// <summary>
-    /// A variable field of a format: its name, its source ("W" when printed, "M" ...), the prompt lines
-    /// and the longest value it takes.
+    /// A variable field of a format: its name, where its value comes from (Source), its prompt lines and
+    /// the longest value it takes.
     /// </summary>
     [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable), Guid("4F2C8A91-3B7D-4E56-A0C3-9D1E6B7F2A84")]
     public interface Ifield

@@ -25,7 +25,7 @@ namespace Briverix.XML.Monitor
 			// the file.
 			settings.DtdProcessing = DtdProcessing.Parse;
 			settings.ValidationType = ValidationType.DTD;
-			settings.XmlResolver = new XmlUrlResolver();
+			settings.XmlResolver = xmlTextReader.XmlResolver = new XmlUrlResolver();
 			// Validation errors are logged and clear XMLFileParsed; reading still goes on after
 			// them.
 			settings.ValidationEventHandler += new ValidationEventHandler(ValidationFailed); 

@@ -41,7 +41,7 @@ namespace Briverix.XML.Gui.Wizard
 			descriptionLabel.Location = new Point(24, 24);
 			descriptionLabel.Size = new Size(400, 38);
 			Controls.AddRange(new Control[] { titleLabel, descriptionLabel, pictureBox });
-			Resize += (sender, e) => titleLabel.Width = descriptionLabel.Width = pictureBox.Left - descriptionLabel.Left - 8;
+			Layout += (sender, e) => titleLabel.Width = descriptionLabel.Width = pictureBox.Left - descriptionLabel.Left - 8;
 		}
 	}
 }

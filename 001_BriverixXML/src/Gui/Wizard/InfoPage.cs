@@ -33,7 +33,7 @@ namespace Briverix.XML.Gui.Wizard
 			titleLabel.Size = new Size(300, 48);
 			titleLabel.Font = new Font(Font.FontFamily, 12, FontStyle.Bold);
 			Controls.AddRange(new Control[] { pictureBox, titleLabel });
-			Resize += (sender, e) => titleLabel.Width = Width - titleLabel.Left - 16;
+			Layout += (sender, e) => titleLabel.Width = Width - titleLabel.Left - 16;
 		}
 	}
 
@@ -55,7 +55,7 @@ namespace Briverix.XML.Gui.Wizard
 			textLabel.Location = new Point(176, 72);
 			textLabel.Size = new Size(300, 200);
 			Controls.Add(textLabel);
-			Resize += (sender, e) => textLabel.Size = new Size(Width - textLabel.Left - 16, Height - textLabel.Top - 16);
+			Layout += (sender, e) => textLabel.Size = new Size(Width - textLabel.Left - 16, Height - textLabel.Top - 16);
 		}
 	}
 }

@@ -46,21 +46,19 @@ namespace Briverix.XML.Gui.Wizard
 			foreach (Button button in new[] { backButton, nextButton, cancelButton })
 			{
 				button.Size = new Size(75, 23);
-				button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 				buttonPanel.Controls.Add(button);
 			}
 			buttonPanel.Dock = DockStyle.Bottom;
 			buttonPanel.Height = 48;
-			buttonPanel.Resize += (sender, e) => LayoutButtons();
+			buttonPanel.Layout += (sender, e) => LayoutButtons();
 			Controls.Add(buttonPanel);
 		}
 
 		private void LayoutButtons()
 		{
-			int right = buttonPanel.Width - 12;
-			cancelButton.Location = new Point(right - 75, 12);
-			nextButton.Location = new Point(right - 75 - 12 - 75, 12);
-			backButton.Location = new Point(nextButton.Left - 75, 12);
+			cancelButton.Location = new Point(buttonPanel.Width - 12 - cancelButton.Width, 12);
+			nextButton.Location = new Point(cancelButton.Left - 12 - nextButton.Width, 12);
+			backButton.Location = new Point(nextButton.Left - backButton.Width, 12);
 		}
 
 		/// <summary>
