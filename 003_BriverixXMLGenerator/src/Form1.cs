@@ -278,6 +278,7 @@ namespace Briverix.XML.Generator
 			this.moreFormatsWizardPage.Size = new System.Drawing.Size(592, 390);
 			this.moreFormatsWizardPage.TabIndex = 9;
 			this.moreFormatsWizardPage.CloseFromNext += new Briverix.XML.Gui.Wizard.PageEventHandler(this.moreFormatsWizardPage_CloseFromNext);
+			this.moreFormatsWizardPage.ShowFromNext += new System.EventHandler(this.moreFormatsWizardPage_ShowFromNext);
 			// 
 			// moreFormatsRadioButton
 			// 
