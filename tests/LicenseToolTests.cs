@@ -19,12 +19,6 @@ public class LicenseToolTests
         return form;
     }
 
-    static void Answer(string title, string button)
-    {
-        var box = Ui.WaitForForm(f => f.Text == title && f.Controls.OfType<Button>().Any(b => b.Text == button));
-        Ui.On(box, () => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick());
-    }
-
     [Fact]
     public void ScanWithNoKeyFindsNoLicence()
     {
@@ -60,12 +54,12 @@ public class LicenseToolTests
 
         // No: nothing is made.
         Ui.Post(form, create.PerformClick);
-        Answer("EASYLABEL License Tool", "No");
+        Ui.Answer("EASYLABEL License Tool", "No");
         Ui.WaitFor(() => Ui.OpenForm(f => f.Text == "EASYLABEL License Tool" && !(f is Form1)) == null);
 
         // Yes: the runtime makes no container from the licence file.
         Ui.Post(form, create.PerformClick);
-        Answer("EASYLABEL License Tool", "Yes");
+        Ui.Answer("EASYLABEL License Tool", "Yes");
         var error = Ui.WaitForForm(f => f.Text == "EASYLABEL License Tool" && f.Controls.OfType<Button>().Any(b => b.Text == "OK"));
         Assert.Contains("Unable to create a digital license container.", Ui.On(error, () => (string)error.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(error)));
         Ui.On(error, () => error.Controls.OfType<Button>().First().PerformClick());

@@ -117,6 +117,23 @@ static class Ui
         control.BeginInvoke(act);
     }
 
+    /// <summary>Clicks the button of the message box with this title until the box has closed.</summary>
+    public static void Answer(string title, string button = "OK")
+    {
+        Func<Form, bool> match = f => f.Text == title && f.Controls.OfType<Button>().Any(b => b.Text == button);
+        WaitForForm(match);
+        WaitFor(() =>
+        {
+            var box = OpenForm(match);
+            if (box == null) return true;
+            if (box.IsHandleCreated && box.Visible)
+                try { On(box, () => box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick()); }
+                catch (InvalidOperationException) { }
+            Thread.Sleep(100);
+            return false;
+        });
+    }
+
     /// <summary>Puts the host stand-ins first on PATH and returns a fresh log of their calls.</summary>
     public static string UseHostStubs()
     {

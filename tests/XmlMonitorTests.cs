@@ -55,9 +55,9 @@ public class XmlMonitorTests
 
     string EventLogText => string.Join("\n", Directory.GetFiles(events, "*.log", SearchOption.AllDirectories).OrderBy(f => f).Select(File.ReadAllText));
 
-    static string[][] Printed => File.Exists(PrintRecord) ? File.ReadAllLines(PrintRecord).Select(l => l.Split('\t')).ToArray() : new string[0][];
+    internal static string[][] Printed => File.Exists(PrintRecord) ? File.ReadAllLines(PrintRecord).Select(l => l.Split('\t')).ToArray() : new string[0][];
 
-    static Form1 StartMonitor(out System.Threading.Tasks.Task program)
+    internal static Form1 StartMonitor(out System.Threading.Tasks.Task program)
     {
         Form1 form = null;
         program = Ui.Start(() => { form = new Form1(new EasylabelFeatures(true)); Application.Run(form); });
@@ -70,7 +70,7 @@ public class XmlMonitorTests
     static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
     /// <summary>What the monitor's timer does with a request file after its licence check.</summary>
-    static void PrintBehindTheCheck(Form1 form, string file)
+    internal static void PrintBehindTheCheck(Form1 form, string file)
     {
         Ui.On(form, () =>
         {
@@ -88,7 +88,7 @@ public class XmlMonitorTests
         Ui.WaitFor(() => Ui.On(form, () => form.Visible));
     }
 
-    static void Close(Form1 form, System.Threading.Tasks.Task program)
+    internal static void Close(Form1 form, System.Threading.Tasks.Task program)
     {
         Ui.On(form, () => form.ContextMenu.MenuItems.Cast<MenuItem>().Single(m => m.Text == "Exit").PerformClick());
         Assert.True(program.Wait(10000), "Exit did not end the monitor");
@@ -286,9 +286,7 @@ public class XmlMonitorTests
         void Refused(string title)
         {
             Ui.Post(setup, () => Ui.Find<Button>(setup, "nextButton").PerformClick());
-            var box = Ui.WaitForForm(f => f.Text == title);
-            Ui.On(box, () => box.Controls.OfType<Button>().First().PerformClick());
-            Ui.WaitFor(() => Ui.OpenForm(f => f.Text == title) == null);
+            Ui.Answer(title);
         }
 
         Next(setup);
