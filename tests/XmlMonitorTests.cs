@@ -172,9 +172,11 @@ public class XmlMonitorTests
         var missingFormat = Request("format.xml", "<labels _FORMAT=\"/nowhere/none.fmt\" _QUANTITY=\"1\" _PRINTERNAME=\"Datamax\"><label></label></labels>");
         var undefinedField = Request("field.xml", $"<labels _FORMAT=\"{format}\" _QUANTITY=\"1\" _PRINTERNAME=\"Shipping Zebra\"><label><variable name=\"ZIP\">1</variable></label></labels>");
         var noQuantity = Request("quantity.xml", $"<labels _FORMAT=\"{format}\" _PRINTERNAME=\"Datamax\"><label></label></labels>");
-        Ui.WaitFor(() => EventLogText.Split('\n').Count(l => l.Contains("WIBUKEY error")) >= 5);
+        var badSap = Path.Combine(folder, "sap.xml");
+        File.WriteAllText(badSap, $"<?xml version=\"1.0\"?>\n<!DOCTYPE smartxsf>\n<smartxsf><form>{format}</form><tdcopies>many</tdcopies></smartxsf>");
+        Ui.WaitFor(() => EventLogText.Split('\n').Count(l => l.Contains("WIBUKEY error")) >= 6);
 
-        foreach (var request in new[] { unknownElement, unknownPrinter, missingFormat, undefinedField, noQuantity })
+        foreach (var request in new[] { unknownElement, unknownPrinter, missingFormat, undefinedField, noQuantity, badSap })
             PrintBehindTheCheck(form, request);
 
         var log = EventLogText;
@@ -183,6 +185,7 @@ public class XmlMonitorTests
         Assert.Contains("EASYLABEL error number: -1\nEASYLABEL error message: Format file not found.", log);
         Assert.Contains("EASYLABEL error number: -4\nEASYLABEL error message: Undefined name.", log);
         Assert.Contains("must have a valid _QUANTITY attribute.", log);
+        Assert.Contains("Invalid SAP XML File: " + badSap, log);
         Assert.Empty(Printed);
         Close(form, program);
     }
