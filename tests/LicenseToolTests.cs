@@ -47,6 +47,23 @@ public class LicenseToolTests
     }
 
     [Fact]
+    public void RescanRedrawsWhenTheLicenceChanged()
+    {
+        var license = new WibuLicense();
+        var program = Ui.Start(() => Application.Run(new Form1(license)));
+        var form = Ui.WaitForForm(f => f is Form1, program);
+        var instructions = Ui.Find<RichTextBox>(form, "richTextBoxInstructions");
+        Ui.WaitFor(() => Ui.On(form, () => instructions.Text).StartsWith("No license detected."));
+
+        // The screen and the licence it shows no longer match what a scan finds.
+        Ui.On(form, () => { license.wkSN = "3-1234567"; instructions.Clear(); });
+
+        Ui.WaitFor(() => Ui.On(form, () => instructions.Text).StartsWith("No license detected."), 10);
+        Ui.On(form, form.Close);
+        program.Wait(10000);
+    }
+
+    [Fact]
     public void CreateLicenseFileWithoutAContainerEndsInItsError()
     {
         var form = StartTool(out var program);
