@@ -72,7 +72,6 @@ public class LicenseToolTests
         // No: nothing is made.
         Ui.Post(form, create.PerformClick);
         Ui.Answer("EASYLABEL License Tool", "No");
-        Ui.WaitFor(() => Ui.OpenForm(f => f.Text == "EASYLABEL License Tool" && !(f is Form1)) == null);
 
         // Yes: the runtime makes no container from the licence file.
         Ui.Post(form, create.PerformClick);

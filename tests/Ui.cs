@@ -101,19 +101,32 @@ static class Ui
         return form;
     }
 
+    /// <summary>
+    /// Runs on the window's thread and waits for it. A window whose handle is being recreated (as
+    /// Mono does when ShowInTaskbar changes) is waited for.
+    /// </summary>
     public static T On<T>(Control control, Func<T> read)
     {
-        return (T)control.Invoke(read);
+        var watch = Stopwatch.StartNew();
+        while (true)
+        {
+            try { return (T)control.Invoke(read); }
+            catch (InvalidOperationException) when (!control.IsHandleCreated && !control.IsDisposed && watch.Elapsed.TotalSeconds < 10)
+            {
+                Thread.Sleep(20);
+            }
+        }
     }
 
     public static void On(Control control, Action act)
     {
-        control.Invoke(act);
+        On(control, () => { act(); return true; });
     }
 
     /// <summary>Runs the action on the window's thread without waiting, for one that opens a modal window.</summary>
     public static void Post(Control control, Action act)
     {
+        WaitFor(() => control.IsHandleCreated, 10);
         control.BeginInvoke(act);
     }
 

@@ -218,7 +218,6 @@ int CmGetBoxes(void *hcmse, unsigned int idPort, void *cmBoxInfo, unsigned int n
 int CmGetBoxContents(void *hcmse, unsigned int flCtrl, unsigned int ulFirmCode, const void *pcmBoxInfo, void *pcmBoxEntry, unsigned int cbBoxEntry) { return CmNotFound(CM_NOT_FOUND); }
 int CmGetInfo(void *hcmse, unsigned int flCtrl, void *pvDest, unsigned int destSize) { return CmNotFound(CM_NOT_FOUND); }
 int CmGetRemoteContext2(void *hcmse, unsigned int flCtrl, const void *pvRacFile, const void *pFirmCodes, unsigned int numCodes) { return CmNotFound(CM_NOT_FOUND); }
-int CmActLicenseControl(void *hcmse, unsigned int flCtrl, void *pvData, unsigned int cbData, void *pvReturn, unsigned int cbReturn) { return CmNotFound(CM_NOT_FOUND); }
 int CmLtCleanup(void *hcmse, unsigned int flCtrl) { return CmNotFound(CM_NOT_FOUND); }
 
 int CmGetRemoteContextBuffer(void *hcmBox, unsigned int flCtrl, const uint32_t *pulFirmCodes, unsigned int cbFirmCodes,

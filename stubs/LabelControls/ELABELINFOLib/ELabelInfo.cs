@@ -33,7 +33,6 @@ namespace ELABELINFOLib
             public int MaxFieldLength { get; set; }
         }
 
-        private string formatName = "";
         private readonly List<Ifield> fields = new List<Ifield>();
 
         /// <summary>
@@ -52,10 +51,8 @@ namespace ELABELINFOLib
         /// </summary>
         public string FormatName
         {
-            get { return formatName; }
             set
             {
-                formatName = value;
                 fields.Clear();
                 PrinterModel = "";
                 FormatLoaded = File.Exists(value);
@@ -72,13 +69,9 @@ namespace ELABELINFOLib
             }
         }
 
-        public string PrinterModel { get; set; } = "";
+        public string PrinterModel { get; private set; } = "";
 
-        public int FieldCount
-        {
-            get { return fields.Count; }
-            set { }
-        }
+        public int FieldCount => fields.Count;
 
         /// <summary>
         /// The field at a 1-based index.

@@ -105,28 +105,15 @@ namespace ELABELOCXLib
                 : new string[0][];
         }
 
-        public short Count
-        {
-            get { return (short)printers.Length; }
-            set { }
-        }
+        public short Count => (short)printers.Length;
 
         public short PrinterIndex
         {
-            get { return index; }
             set { index = value; }
         }
 
-        public string PrinterName
-        {
-            get { return index >= 1 && index <= printers.Length ? printers[index - 1][0] : ""; }
-            set { }
-        }
+        public string PrinterName => index >= 1 && index <= printers.Length ? printers[index - 1][0] : "";
 
-        public string Model
-        {
-            get { return index >= 1 && index <= printers.Length ? printers[index - 1][1] : ""; }
-            set { }
-        }
+        public string Model => index >= 1 && index <= printers.Length ? printers[index - 1][1] : "";
     }
 }

@@ -96,7 +96,7 @@ namespace Briverix.XML.Gui.Wizard
 				page.SelectNextControl(null, true, true, true, true);
 		}
 
-		public void Next()
+		private void Next()
 		{
 			int index = Pages.IndexOf(currentPage);
 			PageEventArgs e = new PageEventArgs(currentPage.IsFinishPage || index + 1 >= Pages.Count ? null : Pages[index + 1]);
@@ -112,7 +112,7 @@ namespace Briverix.XML.Gui.Wizard
 			e.Page.OnShowFromNext(EventArgs.Empty);
 		}
 
-		public void Back()
+		private void Back()
 		{
 			int index = Pages.IndexOf(currentPage);
 			if (index <= 0)

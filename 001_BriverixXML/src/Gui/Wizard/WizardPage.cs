@@ -21,8 +21,6 @@ namespace Briverix.XML.Gui.Wizard
 	/// </summary>
 	public class WizardPage : UserControl
 	{
-		private BriverixPropertyGrid theGrid;
-
 		/// <summary>
 		/// On a finish page Next reads Finish and closes the wizard's form.
 		/// </summary>
@@ -43,13 +41,14 @@ namespace Briverix.XML.Gui.Wizard
 		/// </summary>
 		public void SetTheGrid(ref BriverixPropertyGrid grid)
 		{
-			theGrid = grid;
-			theGrid.Select();
+			grid.Select();
 		}
 
+		/// <summary>
+		/// The page holds nothing of the grid between showings, so there is nothing to release.
+		/// </summary>
 		public void ResetTheGrid()
 		{
-			theGrid = null;
 		}
 	}
 }
