@@ -254,7 +254,10 @@ public class PrintQueueTests : IDisposable
 
         Click("aboutToolStripMenuItem");
         var about = Ui.WaitForForm(f => f is AboutBox, program);
-        Assert.Contains("EASYLABEL", Ui.On(about, () => about.Text));
+        Assert.Equal("About EASYLABEL Net Print Server", Ui.On(about, () => about.Text));
+        // The version line is drawn on the picture at y 297 to 317.
+        var picture = Ui.On(about, () => (System.Drawing.Bitmap)Ui.Find<PictureBox>(about, "programPictureBox").Image);
+        Assert.Contains(Enumerable.Range(0, picture.Width), x => picture.GetPixel(x, 307).ToArgb() != picture.GetPixel(0, 0).ToArgb());
         Ui.On(about, about.Close);
     }
 

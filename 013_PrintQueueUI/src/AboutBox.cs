@@ -12,7 +12,15 @@ namespace printQueueUI
 	public class AboutBox : EasylabelAboutBox
 	{
 		public AboutBox()
-			: base(ProgramType.EasylabelNetPrintServer, StartUp.MSGStrings.LanguageFileName, Application.ProductVersion, 0, 0)
+			: this(new EasylabelFeatures(false))
+		{
+		}
+
+		/// <summary>
+		/// The printer counts are the ones the program's features allow.
+		/// </summary>
+		private AboutBox(EasylabelFeatures features)
+			: base(ProgramType.EasylabelNetPrintServer, StartUp.MSGStrings.LanguageFileName, Application.ProductVersion, features.XMLPrinterCount, features.NetPrintServerPrinterCount)
 		{
 		}
 	}

@@ -51,6 +51,7 @@ namespace Briverix.Easylabel.CSharpLibrary
                 case ProgramType.Professional:
                     return this.messageStrings.GetTranslation(MessageStrings.MessageID.MID_PROFESSIONAL);
                 case ProgramType.NetPrintServer:
+                case ProgramType.EasylabelNetPrintServer:
                     return this.messageStrings.GetTranslation(MessageStrings.MessageID.MID_NETPRINTSERVER);
                 default:
                     return this.programType.ToString();
