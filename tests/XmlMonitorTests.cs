@@ -12,6 +12,7 @@ using Briverix.Easylabel.Features;
 using Briverix.XML.Configuration;
 using Briverix.XML.Monitor;
 using Briverix.XML.MonitorSetup;
+using Microsoft.Win32;
 using Xunit;
 
 /// <summary>
@@ -107,7 +108,70 @@ public class XmlMonitorTests
         Ui.WaitFor(() => !File.Exists(request));
         Assert.Empty(Printed);
         Assert.True(File.Exists(Path.Combine(folder, "label.dtd")));
+
+        // The watcher reports an error while the folder is gone: the window still answers, and the
+        // folder is watched again once it is back.
+        Directory.Move(folder, folder + ".away");
+        try
+        {
+            var handler = typeof(Form1).GetMethod("easyXMLFileSystemWatcher_Error", BindingFlags.NonPublic | BindingFlags.Instance);
+            var report = System.Threading.Tasks.Task.Run(() => Ui.On(form, () => handler.Invoke(form, new object[] { null, new ErrorEventArgs(new IOException()) })));
+            Assert.True(report.Wait(5000), "the window hangs");
+        }
+        finally
+        {
+            Directory.Move(folder + ".away", folder);
+        }
+        System.Threading.Thread.Sleep(3000);
+        var later = Path.Combine(folder, "later.xml");
+        File.WriteAllText(later, "<labels/>");
+        Ui.WaitFor(() => EventLogText.Contains("XML file found: " + later));
         Close(form, program);
+    }
+
+    [Fact]
+    public void RequestIsTakenWithTheFoldersDtdWhenTheLabelProgramHasNone()
+    {
+        Configure(deleteFiles: true);
+        var dtd = Path.Combine(LabelProgram, "label.dtd");
+        File.Copy(dtd, Path.Combine(folder, "label.dtd"));
+        File.Move(dtd, dtd + ".away");
+        try
+        {
+            var form = StartMonitor(out var program);
+            var request = Path.Combine(folder, "drop.xml");
+            File.WriteAllText(request, "<labels/>");
+            Ui.WaitFor(() => EventLogText.Contains("XML file found: " + request));
+            Close(form, program);
+        }
+        finally
+        {
+            File.Move(dtd + ".away", dtd);
+        }
+    }
+
+    [Fact]
+    public void SettingsAreTheDefaultsWhereNoneAreStored()
+    {
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\Briverix\XML Monitor", false);
+        // Read-only settings write the defaults they read.
+        var fresh = new EasylabelXMLConfiguration();
+        Assert.Equal(9100, fresh.MonitoredPort);
+        Assert.Equal(600, new EasylabelXMLConfiguration(false).Timeout);
+        GC.KeepAlive(fresh);
+
+        // Where the key cannot be created, the defaults stay.
+        Registry.CurrentUser.DeleteSubKeyTree(@"Software\Briverix\XML Monitor", false);
+        var key = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "registry", "CurrentUser", "software", "briverix", "xml monitor");
+        File.WriteAllText(key, "");
+        try
+        {
+            Assert.Equal(600, new EasylabelXMLConfiguration().Timeout);
+        }
+        finally
+        {
+            File.Delete(key);
+        }
     }
 
     [Fact]
@@ -131,6 +195,13 @@ public class XmlMonitorTests
         // The monitor's own reading of the file does not queue it again.
         System.Threading.Thread.Sleep(2000);
         Assert.Single(EventLogText.Split('\n'), line => line.Contains("XML file found: " + request));
+
+        // Labels written as empty elements print one each.
+        var empty = Path.Combine(folder, "empty.txt");
+        File.WriteAllText(empty, "<?xml version=\"1.0\"?>\n<!DOCTYPE labels SYSTEM \"label.dtd\">\n" +
+            $"<labels _FORMAT=\"{format}\" _PRINTERNAME=\"Shipping Zebra\"><label _QUANTITY=\"1\"/><label _QUANTITY=\"2\"/><label _QUANTITY=\"3\"/></labels>\n");
+        PrintBehindTheCheck(form, empty);
+        Assert.Equal(new[] { "1", "2", "3" }, Printed.Skip(2).Select(job => job[3]));
         Close(form, program);
     }
 
@@ -198,6 +269,7 @@ public class XmlMonitorTests
         var form = StartMonitor(out var program);
         var address = Dns.GetHostEntry(Dns.GetHostName()).AddressList.First(a => a.AddressFamily == AddressFamily.InterNetwork);
         var request = "<labels _QUANTITY=\"1\"><label></label></labels>";
+        var tempFiles = Directory.GetFiles(Path.GetTempPath(), "tmp*").OrderBy(f => f);
 
         using (var client = new TcpClient())
         {
@@ -209,6 +281,28 @@ public class XmlMonitorTests
         var received = Directory.GetFiles(folder, "*.xml").Single();
         Assert.Equal(request, File.ReadAllText(received).TrimEnd('\0'));
         Assert.Contains("XML file found: " + received, EventLogText);
+        Assert.Equal(tempFiles, Directory.GetFiles(Path.GetTempPath(), "tmp*").OrderBy(f => f));
+
+        // Two clients at once, one of them sending UTF-8: a file each, as sent.
+        var first = Encoding.UTF8.GetBytes("<labels _JOBNAME=\"Zürich\">");
+        var second = Encoding.UTF8.GetBytes("<labels _JOBNAME=\"Genève\"/>");
+        using (var one = new TcpClient())
+        {
+            one.Connect(address, port);
+            one.Client.Send(first, 10, SocketFlags.None);
+            System.Threading.Thread.Sleep(100);
+            using (var two = new TcpClient())
+            {
+                two.Connect(address, port);
+                two.Client.Send(second);
+                System.Threading.Thread.Sleep(100);
+            }
+            System.Threading.Thread.Sleep(100);
+            one.Client.Send(first, 10, first.Length - 10, SocketFlags.None);
+        }
+        bool Saved(byte[] sent) => Directory.GetFiles(folder, "*.xml").Any(f => { try { return File.ReadAllBytes(f).SequenceEqual(sent); } catch (IOException) { return false; } });
+        Ui.WaitFor(() => Saved(first) && Saved(second));
+        Assert.Equal(3, Directory.GetFiles(folder, "*.xml").Length);
         Close(form, program);
     }
 

@@ -238,8 +238,9 @@ namespace Briverix.XML.Configuration
 				// write the defaults to the registry and read.
 				WriteDefaultConfiguration();
 				// The second call reads back the values just written, so the fields end up holding
-				// what the registry holds.
-				Read();
+				// what the registry holds. If the key could not be created, the defaults stay.
+				if (theKey != null)
+					Read();
 			}
 		}
 
@@ -299,8 +300,12 @@ namespace Briverix.XML.Configuration
 				theKey = Registry.CurrentUser.CreateSubKey(
 					@"Software\Briverix\XML Monitor");
 
-				// Now write the configuration.
+				// Now write the configuration. The new key is writable, so the defaults are saved
+				// even for a read-only configuration, which stays read-only afterwards.
+				bool wasWritable = isWritable;
+				isWritable = true;
 				Write();
+				isWritable = wasWritable;
 			}
 			catch (Exception)
 			{

@@ -432,7 +432,7 @@ namespace Briverix.XML.Monitor
 		protected override void OnClosing(CancelEventArgs e)
 		{	
 			// Closing the window only hides it to the tray. The form really closes only after
-			// WM_QUERYENDSESSION has set endSessionPending.
+			// WM_QUERYENDSESSION or the Exit menu has set endSessionPending.
 			e.Cancel= !endSessionPending;
 		
 			this.ShowInTaskbar = false;
@@ -581,6 +581,8 @@ namespace Briverix.XML.Monitor
 					xmlDTDFileExists = false;
 				}
 			}
+			else
+				xmlDTDFileExists = true;
 
 			// Files that arrive while label.dtd is missing are never queued. They are not picked
 			// up later unless they change again.
@@ -609,22 +611,27 @@ namespace Briverix.XML.Monitor
 		private void easyXMLFileSystemWatcher_Error(object sender, System.IO.ErrorEventArgs e)
 		{
 			// A fresh watcher has EnableRaisingEvents false, so the loop runs at least once. It
-			// retries every 2 seconds until the monitored path can be watched again.
+			// retries every 2 seconds until the monitored path can be watched again, on a pool
+			// thread, so the window and the tray icon keep answering meanwhile.
 			// init_SystemFileWatcher restores the filter and the handlers on the new instance.
+			this.easyXMLFileSystemWatcher.Dispose();
 			this.easyXMLFileSystemWatcher = new FileSystemWatcher();
-			while (this.easyXMLFileSystemWatcher.EnableRaisingEvents == false)
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate
 			{
-				try
+				while (this.easyXMLFileSystemWatcher.EnableRaisingEvents == false)
 				{
-					this.init_SystemFileWatcher();
-					this.easyXMLFileSystemWatcher.Path = myConfig.MonitoredPath;
-					this.easyXMLFileSystemWatcher.EnableRaisingEvents = true;
+					try
+					{
+						this.init_SystemFileWatcher();
+						this.easyXMLFileSystemWatcher.Path = myConfig.MonitoredPath;
+						this.easyXMLFileSystemWatcher.EnableRaisingEvents = true;
+					}
+					catch
+					{
+						System.Threading.Thread.Sleep(2000);
+					}
 				}
-				catch
-				{
-					System.Threading.Thread.Sleep(2000);
-				}
-			}
+			});
 		}
 
 		/// <summary>
@@ -666,11 +673,11 @@ namespace Briverix.XML.Monitor
                 {
                     // Probe for an exclusive lock. An IOException here means another process still
                     // has the file open, usually because it is still writing it, so the file is
-                    // put aside and retried later.
+                    // put aside and retried later. A file that is gone is dropped below.
                     theTest = File.Open(aFile, FileMode.Open, FileAccess.Read, FileShare.None);
                     theTest.Close();
                 }
-                catch (IOException)
+                catch (IOException) when (File.Exists(aFile))
                 {
                     myStragglers.Add(aFile);
                     // The enumerator is recreated after every removal, so the current file is
@@ -825,8 +832,8 @@ namespace Briverix.XML.Monitor
 
             axELabelBatch1.PrinterName = PrinterName;
 
-            // When neither level gives a description, JobDescription keeps whatever value the
-            // previous job left on the shared batch object.
+            // When neither level gives a description, the job has none; the previous job's stays
+            // on the shared batch object otherwise.
             if (FormatToUse.jobDescription != null && FormatToUse.jobDescription != "")
             {
                 axELabelBatch1.JobDescription = FormatToUse.jobDescription;
@@ -835,6 +842,8 @@ namespace Briverix.XML.Monitor
             {
                 axELabelBatch1.JobDescription = DefaultFormatData.jobDescription;
             }
+            else
+                axELabelBatch1.JobDescription = "";
 
             // Only fields from the label itself are set. Default-level when-printed fields are not
             // applied.

@@ -61,12 +61,13 @@ namespace Briverix.XML.Monitor
 
 					if (xmlValidatingReader.Name == "label")
 					{
-						// The toggle means a format is stored only on every second label start.
+						// A label's format is stored at its end tag. An empty <label/> has none, so
+						// its format is stored when the next label starts or the file ends.
 						if (firstLabel)
 						{
 							formats.Add(theFormat);
 						}
-						firstLabel = !firstLabel;
+						firstLabel = xmlValidatingReader.NodeType == XmlNodeType.Element;
 
 						CreateFormat(ref theFormat);
 					}
@@ -134,6 +135,10 @@ namespace Briverix.XML.Monitor
 
 				}
 
+				if (firstLabel)
+				{
+					formats.Add(theFormat);
+				}
 			}
 			catch (Exception ex)
 			{

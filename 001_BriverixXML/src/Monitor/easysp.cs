@@ -12,7 +12,6 @@ namespace Briverix.XML.Monitor
 	{
 		#region private data
 		private System.Timers.Timer myTimer;
-		private StreamWriter myWriter;
 		private string directoryToWrite;
 		private EventLog theLog;
 		private int timeoutInterval;
@@ -85,11 +84,11 @@ namespace Briverix.XML.Monitor
 			}
 			catch (Exception e)
 			{
-				theLog.WriteEntry("Error trying to get local address {0}: " + e.Message, EventLogEntryType.Error);
+				theLog?.WriteEntry("Error trying to get local address {0}: " + e.Message, EventLogEntryType.Error);
 			}
 			if ((addrs == null) || (addrs.Length < 1))
 			{
-				theLog.WriteEntry("Unable to get local address", EventLogEntryType.Error);
+				theLog?.WriteEntry("Unable to get local address", EventLogEntryType.Error);
 				return;
 			}
 
@@ -120,10 +119,15 @@ namespace Briverix.XML.Monitor
 		}
 		private void myTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
+			lock (m_aryClients)
 			lock (myTimer)
 			{
-				myWriter?.Close();
-                myWriter = null;
+				// Each client's file is closed; data that comes later starts a new one.
+				foreach (SocketChatClient client in m_aryClients)
+				{
+					client.Writer?.Close();
+					client.Writer = null;
+				}
 				myTimer.Stop();
 			}
 		}
@@ -133,7 +137,15 @@ namespace Briverix.XML.Monitor
 			Socket listener = (Socket)ar.AsyncState;
 			try
 			{
-				NewConnection(listener.EndAccept(ar));
+				// A connection that fails is logged, and the next one is still accepted.
+				try
+				{
+					NewConnection(listener.EndAccept(ar));
+				}
+				catch (Exception e) when (listener == this.listener)
+				{
+					theLog?.WriteEntry("XML Port Listener error: " + e.Message, EventLogEntryType.Error);
+				}
 				listener.BeginAccept(new AsyncCallback(OnConnectRequest), listener);
 			}
 			catch (Exception)
@@ -169,28 +181,33 @@ namespace Briverix.XML.Monitor
 						char[] szReceived = client.GetReceivedData(ar);
 						if (szReceived.Length < 1)
 						{
-							theLog.WriteEntry("XML Port Listener: Client {0} disconnected" + client.Sock.RemoteEndPoint);
+							theLog?.WriteEntry("XML Port Listener: Client {0} disconnected" + client.Sock.RemoteEndPoint);
 							// Client disconnected, so remove him from the list.
 							client.Sock.Close();
 							m_aryClients.Remove(client);
-							myWriter?.Close();
-                            myWriter = null;
-                            myTimer.Stop();
+							client.Writer?.Close();
+                            client.Writer = null;
+                            // The other clients' files still close after the timeout.
+                            myTimer.Enabled = m_aryClients.Count > 0;
 							return;
 						}
 						string newString = new string(szReceived);
-						if (myWriter == null)
+						if (client.Writer == null)
 						{
-							string fileName = directoryToWrite + Path.GetFileNameWithoutExtension(Path.GetTempFileName()) + ".xml";
-							myWriter = new StreamWriter(fileName);
+							// A random name, as a temp file's would be, without leaving an empty file
+							// in the temp folder. The chars are the received bytes, which Latin-1
+							// writes back unchanged, whatever encoding the document uses.
+							string fileName = directoryToWrite + Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".xml";
+							client.Writer = new StreamWriter(fileName, false, System.Text.Encoding.GetEncoding(28591));
 						}
-						myWriter.Write(newString);
+						client.Writer.Write(newString);
 
 						// Let the app setup to receive new data
 						client.SetupReceiveCallback(this);
 					}
 					myTimer.Enabled = true;
-					myTimer.Interval = timeoutInterval;
+					if (timeoutInterval != 0)
+						myTimer.Interval = timeoutInterval;
 				}
 			}
 		}
@@ -201,6 +218,11 @@ namespace Briverix.XML.Monitor
 		private byte[] m_byBuff = new byte[10000]; // Recieved data buffer
 		private System.Net.Sockets.Socket m_sock;
 		private EventLog myLog;
+
+		/// <summary>
+		/// The file this client's data goes to; null until data comes, and again after the timeout.
+		/// </summary>
+		public StreamWriter Writer;
 
 		public SocketChatClient(Socket sock, EventLog LogToUse)
 		{
@@ -228,7 +250,8 @@ namespace Briverix.XML.Monitor
 			}
 			catch(Exception e)
 			{
-				myLog.WriteEntry("XML Port Listener error: " + e.Message, EventLogEntryType.Error);
+				myLog?.WriteEntry("XML Port Listener error: " + e.Message, EventLogEntryType.Error);
+				m_sock.Close();
 			}
 		}
 
@@ -242,7 +265,8 @@ namespace Briverix.XML.Monitor
 				nBytesRec = m_sock.EndReceive(ar);
 			}
 			catch{}
-			// recopy the buffer, into one of the correct size
+			// recopy the buffer, into one of the correct size; each byte becomes the char of the same
+			// code, which the Latin-1 writer turns back into that byte
 			char[] szReceived = new char[nBytesRec];
 			System.Array.Copy(m_byBuff, szReceived, nBytesRec);
 			return szReceived;

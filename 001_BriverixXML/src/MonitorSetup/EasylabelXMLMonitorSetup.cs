@@ -648,8 +648,8 @@ namespace Briverix.XML.MonitorSetup
 		// The pathButton has been pressed. Show the browse dialog box.
 		private void pathButton_Click(object sender, System.EventArgs e)
 		{
-			folderBrowserDialog1.ShowDialog();
-			monitoredPathTextBox.Text = folderBrowserDialog1.SelectedPath;
+			if (folderBrowserDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				monitoredPathTextBox.Text = folderBrowserDialog1.SelectedPath;
 			if (monitoredPathTextBox.Text != "")
 			{
 				wizard1.NextEnabled = true;
@@ -710,8 +710,9 @@ namespace Briverix.XML.MonitorSetup
 			catch(Exception ex)
 			{
 				// Only format and range failures show the message and keep the user on the page.
-				// They are recognized by message text, and any other exception is rethrown.
-				if (ex.Message == "Input string was not in a correct format." || ex.Message == "Value was either too large or too small for a UInt16." || ex.Message == "Value was either too large or too small for a UInt32.")
+				// They are recognized by type, whatever language the messages are in, and any other
+				// exception is rethrown.
+				if (ex is FormatException || ex is OverflowException)
 				{
 					System.Windows.Forms.MessageBox.Show(MessageBoxText, MessageBoxTitle);
 					// Stay on the current page.
