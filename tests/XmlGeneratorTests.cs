@@ -34,6 +34,7 @@ public class XmlGeneratorTests
     T Find<T>(string name) where T : Control => Ui.Find<T>(wizard, name);
     void Set(string name, string text) => Ui.On(wizard, () => Find<TextBox>(name).Text = text);
     void Next() => Ui.On(wizard, () => Find<Button>("nextButton").PerformClick());
+    void Back() => Ui.On(wizard, () => Find<Button>("backButton").PerformClick());
     bool Showing(string page) => Ui.On(wizard, () => Find<Control>(page).Visible);
 
     /// <summary>Next, answered by the message box it raises.</summary>
@@ -96,9 +97,15 @@ public class XmlGeneratorTests
         var format = Format("ship.fmt");
         var request = Path.Combine(folder, "request.xml");
         Next();
+        // A printer picked for another format is chosen again from the list for this one.
+        EnterFormat(Format("other.fmt", "Datamax I-4208"), "1", "1");
+        Set("xmlFileNameTextBox", request);
+        Next();
+        Ui.On(wizard, () => Find<ListBox>("printerNameListBox").SelectedItem = "Datamax");
+        Back();
+        Back();
         EnterFormat(format, "2", "3", "Orders");
         Assert.True(Showing("xmlFileNamePage"));
-        Set("xmlFileNameTextBox", request);
         Next();
         PickPrinter("Shipping Zebra");
         Assert.True(Showing("whenPrintedwizardPage"));
@@ -112,6 +119,9 @@ public class XmlGeneratorTests
         Assert.True(Ui.On(wizard, () => Find<RadioButton>("finishedRadioButton").Checked));
         Next();
         Assert.Equal(request, Ui.On(wizard, () => Find<Label>("finishXMLFilenameLabel").Text));
+        // Back to the more-formats page and on again: the format is written once.
+        Back();
+        Next();
         Next();
         Assert.True(program.Wait(10000), "Finish did not close the wizard");
 

@@ -24,6 +24,11 @@ namespace Briverix.XML.Generator
 			formats.Add(TheFormat);
 		}
 
+		public void RemoveFormat(Format TheFormat)
+		{
+			formats.Remove(TheFormat);
+		}
+
 		public void WriteXMLFile()
 		{
 			XmlWriterSettings settings = new XmlWriterSettings { Indent = true, Encoding = new UTF8Encoding(false) };

@@ -66,6 +66,8 @@ namespace Briverix.XML.Generator
 		private System.Windows.Forms.Label label4;
 		private Briverix.XML.Gui.Wizard.WizardPage printerWizardPage;
 		private EasyXMLWriter myWriter;
+		// The format this round handed to the writer, replaced if the page is left again.
+		private Format addedFormat;
 		private System.Windows.Forms.Label label11;
 		private System.Windows.Forms.TextBox xmlFileNameTextBox;
 		private System.Windows.Forms.Panel panel2;
@@ -865,8 +867,11 @@ namespace Briverix.XML.Generator
 		private void formatFileNameTextBox_TextChanged(object sender, System.EventArgs e)
 		{
 			// Any edit enables Next. Whether the file exists is checked only when leaving the
-			// page.
+			// page. Another format may need other printers and fields, so both are chosen again.
 			wizard1.NextEnabled = true;
+			printerNameHasBeenSelected = false;
+			whenPrintedFields = null;
+			whenPrintedPropertyGrid.SelectedObject = null;
 		}
 
 
@@ -1033,7 +1038,7 @@ namespace Briverix.XML.Generator
 		private void printerWizardPage_Enter(object sender, System.EventArgs e)
 		{
 			// The list is rebuilt only until a printer is picked, so a later visit keeps the
-			// choice. The flag is cleared for each new format.
+			// choice. The flag is cleared whenever the format file changes.
 			if(printerNameHasBeenSelected == false)
 			{
 				printerNameListBox.Items.Clear();
@@ -1159,6 +1164,8 @@ namespace Briverix.XML.Generator
 
 			if(jobDescriptionTextBox.Text != "")
 				summaryJobDescriptionLabel.Text = jobDescriptionTextBox.Text;
+			else
+				summaryJobDescriptionLabel.Text = "";
 			summaryPrinterNameLabel.Text = printerNameListBox.Text;
 
 			if(whenPrintedFields != null)
@@ -1182,7 +1189,9 @@ namespace Briverix.XML.Generator
 			// the stored data survives the next format.
 			TheFormat.TheWhenPrintedFields = whenPrintedFields;
 
-			myWriter.AddFormat(TheFormat);
+			// Coming back from the finish page and leaving again replaces this round's format.
+			myWriter.RemoveFormat(addedFormat);
+			myWriter.AddFormat(addedFormat = TheFormat);
 
 			// Resets the per-format inputs and sends the wizard back to the format page. Leaving
 			// this page with "finished" selected goes on to the finish page.
@@ -1199,6 +1208,7 @@ namespace Briverix.XML.Generator
 				formatPropertyGrid.SelectedObject = null;
 				e.Page = formatFileWizardPage;
 				firstFormat = false;
+				addedFormat = null;
 			}
 		}
 
@@ -1300,10 +1310,9 @@ namespace Briverix.XML.Generator
 			}
 			catch(Exception exp)
 			{
-				// Only these conversion messages are turned into a prompt. Any other exception is
-				// rethrown.
-				if(exp.Message == "Input string was not in a correct format." || exp.Message == "Value was either too large or too small for a UInt16." ||
-					exp.Message == "Value was either too large or too small for a UInt32.")
+				// Only conversion failures, recognized by type whatever language their messages are
+				// in, are turned into a prompt. Any other exception is rethrown.
+				if(exp is FormatException || exp is OverflowException)
 				{
 					MessageBox.Show(MessageBoxText,MessageBoxTitle);
 					e.Page = nextPage;
