@@ -23,6 +23,18 @@ public class LanguageLibraryTests
         Assert.Equal("%s is too big.", strings.GetTranslation(MessageStrings.MessageID.MSG_TOO_BIG));
         foreach (MessageStrings.MessageID id in Enum.GetValues(typeof(MessageStrings.MessageID)))
             Assert.NotEqual("", strings.GetTranslation(id));
+
+        // Where no language is set, it is English.
+        const string settings = @".DEFAULT\Software\Briverix\EASYLABEL";
+        Microsoft.Win32.Registry.Users.DeleteSubKeyTree(settings);
+        try
+        {
+            Assert.Equal("Platinum Demo", new MessageStrings().GetTranslation(MessageStrings.MessageID.MID_PLATINUMDEMO));
+        }
+        finally
+        {
+            using (var key = Microsoft.Win32.Registry.Users.CreateSubKey(settings)) key.SetValue("Language", "English");
+        }
     }
 
     [Fact]

@@ -9,7 +9,8 @@ namespace Briverix.Easylabel.CSharpLibrary
 		/// </summary>
 		public static string AppPath()
 		{
-			return  (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\App Paths\easy.exe", "Path", ""); 
+			// The default covers a missing value; a missing key makes GetValue return null.
+			return  (string)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\Software\Microsoft\Windows\CurrentVersion\App Paths\easy.exe", "Path", "") ?? ""; 
 		}
 	}
 }

@@ -73,9 +73,8 @@ namespace Briverix.Easylabel.Language
 			int i = 0;
 			try
 			{
-				// Searches the current working directory, which is not necessarily the
-				// executable's folder.
-				sFileList = Directory.GetFiles(Directory.GetCurrentDirectory(), "*.uni");
+				// Searches the program's folder, whatever the working directory.
+				sFileList = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.uni");
 
 				//count of valid lng-files
 				foreach (string sFile in sFileList)
@@ -138,7 +137,7 @@ namespace Briverix.Easylabel.Language
 		/// <returns>LCID of the language file</returns>
 		private int getLanguageID(string langFile)
 		{
-			BinaryReader br;
+			BinaryReader br = null;
 			string sLCID=null;
 			char[] fehler=new char[4];
 			int nReturn;
@@ -168,6 +167,11 @@ namespace Briverix.Easylabel.Language
 				MessageBox.Show(ex2.Message);
 				nReturn = UInt16.MaxValue;
 			}
+			finally
+			{
+				if (br != null)
+					br.Close();
+			}
 			return nReturn;
 		}
 
@@ -179,7 +183,7 @@ namespace Briverix.Easylabel.Language
 		/// <returns></returns>
 		private string getLanguageFileVersion(string langFile)
 		{
-			BinaryReader br;
+			BinaryReader br = null;
 			string sVersion=null;
 
 			try 
@@ -222,6 +226,11 @@ namespace Briverix.Easylabel.Language
 			{
 				MessageBox.Show(ex2.Message);
 				sVersion = "0.0.0";
+			}
+			finally
+			{
+				if (br != null)
+					br.Close();
 			}
 			return sVersion;
 		}

@@ -16,9 +16,9 @@ namespace Briverix.Easylabel.Language
 
         public MessageStrings()
         {
-            // Reads the machine-wide default profile's setting; a missing key makes OpenSubKey
-            // return null and this line throws.
-            object value = Microsoft.Win32.Registry.Users.OpenSubKey(@".DEFAULT\Software\Briverix\EASYLABEL").GetValue("Language");
+            // Reads the machine-wide default profile's setting; without the key or the value the
+            // language is English.
+            object value = Microsoft.Win32.Registry.Users.OpenSubKey(@".DEFAULT\Software\Briverix\EASYLABEL")?.GetValue("Language") ?? "English";
             this.ChangeLanguageFile((string)value);
         }
 
@@ -81,35 +81,41 @@ namespace Briverix.Easylabel.Language
         private void LoadLanguageFile()
         {
             BinaryReader reader = new BinaryReader(File.OpenRead(this.languageFileName));
-            StringBuilder builder = new StringBuilder();
-            this.Messages.Clear();
-            // The first 16-bit value of the header is skipped; the second is kept as the code
-            // page.
-            reader.ReadUInt16();
-            this.codepage = reader.ReadUInt16();
-            while (true)
+            try
             {
-                // Each message is a run of UTF-16 code units ended by a zero unit, so an empty
-                // message is a lone zero and still takes one slot.
-                int num = reader.ReadUInt16();
-                if (num == 0)
+                StringBuilder builder = new StringBuilder();
+                this.Messages.Clear();
+                // The first 16-bit value of the header is skipped; the second is kept as the code
+                // page.
+                reader.ReadUInt16();
+                this.codepage = reader.ReadUInt16();
+                while (true)
                 {
-                    this.Messages.Add(builder.ToString());
-                    // Reading stops once 0x168F (5775) messages are stored, matching the list's
-                    // initial capacity; a file with fewer entries throws EndOfStreamException at
-                    // the next read.
-                    if (this.Messages.Count == 0x168F)
+                    // Each message is a run of UTF-16 code units ended by a zero unit, so an empty
+                    // message is a lone zero and still takes one slot.
+                    int num = reader.ReadUInt16();
+                    if (num == 0)
                     {
-                        break;
+                        this.Messages.Add(builder.ToString());
+                        // Reading stops once 0x168F (5775) messages are stored, matching the list's
+                        // initial capacity; a file with fewer entries throws EndOfStreamException at
+                        // the next read, and the file is closed all the same.
+                        if (this.Messages.Count == 0x168F)
+                        {
+                            break;
+                        }
+                        builder.Remove(0, builder.Length);
                     }
-                    builder.Remove(0, builder.Length);
-                }
-                else
-                {
-                    builder.Append((char)num);
+                    else
+                    {
+                        builder.Append((char)num);
+                    }
                 }
             }
-            reader.Close();
+            finally
+            {
+                reader.Close();
+            }
         }
 
         public uint CodePage
