@@ -204,7 +204,15 @@ namespace ELABELOCXLib
         ~_DELabelBatchEvents_EventProvider()
         {
             // This runs only when Dispose was not called, because Dispose suppresses finalization.
-            this.ReleaseSinks();
+            // The control or its apartment may be gone by now; a failed Unadvise is ignored, since
+            // an exception on the finalizer thread would end the process.
+            try
+            {
+                this.ReleaseSinks();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void ReleaseSinks()
