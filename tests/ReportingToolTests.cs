@@ -67,9 +67,19 @@ public class ReportingToolTests
                 Ui.Find<Button>(programs, "buttonAdd").PerformClick();
                 Assert.Contains("labeltest.exe", CrashDumpConfig.GetConfiguredAppNames());
 
+                // The default folder is shown as stored, for each user's own expansion.
+                Environment.SetEnvironmentVariable("LOCALAPPDATA", "/home/me/.local");
                 using (var edit = new FormCrashDumpConfig("labeltest.exe"))
                 {
                     edit.Show();
+                    Assert.Equal(@"%LOCALAPPDATA%\CrashDumps", Ui.Find<TextBox>(edit, "textBoxFolder").Text);
+                    // A handler that vetoes a flag leaves its box unchecked.
+                    var flags = Ui.Find<ControlMiniDumpType>(edit, "controlMiniDumpType");
+                    flags.TypeChange += (sender, change) => change.NewValue = change.CurrentValue;
+                    var boxes = (CheckedListBox)flags.Controls[0];
+                    boxes.SetItemChecked(0, true);
+                    Assert.False(boxes.GetItemChecked(0));
+                    Assert.Equal(MiniDumpType.Normal, flags.Type);
                     Ui.Find<TextBox>(edit, "textBoxFolder").Text = "/var/dumps";
                     Ui.Find<NumericUpDown>(edit, "numericUpDownCount").Value = 3;
                     Ui.Find<ComboBox>(edit, "comboBoxType").SelectedItem = CrashDumpType.Full;

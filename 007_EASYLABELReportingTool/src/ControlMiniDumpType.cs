@@ -123,6 +123,10 @@ namespace EASYLABELReportingTool
                 {
                     this.UpdateCheckBoxes();
                 }
+
+                // The clicked box takes its state only after this handler, so it is given the
+                // state the stored type has, whatever the handlers left.
+                e.NewValue = this.type.HasFlag(flag) ? CheckState.Checked : CheckState.Unchecked;
             }
         }
 

@@ -68,7 +68,9 @@ namespace EASYLABELReportingTool
 
                 if (this.Enabled)
                 {
-                    this.DumpFolder = (string)appKey.GetValue("DumpFolder", this.DumpFolder);
+                    // Read as stored, so a per-user path such as %LOCALAPPDATA% is written back as
+                    // it was and not as this user's folder.
+                    this.DumpFolder = (string)appKey.GetValue("DumpFolder", this.DumpFolder, RegistryValueOptions.DoNotExpandEnvironmentNames);
                     // DWORD values come back boxed as int, so they are unboxed as int before
                     // reinterpreting as uint; a direct uint cast would throw.
                     this.DumpCount = (uint)(int)appKey.GetValue("DumpCount", (int)this.DumpCount);

@@ -400,6 +400,7 @@ namespace EASYLABELReportingTool
             Safe(() => proc.Id.ToString(), ""),
             Safe(() => proc.ProcessName, "")
             );
+          proc.Dispose();
         }
       }
     }
@@ -847,11 +848,12 @@ namespace EASYLABELReportingTool
           case RegistryValueKind.String:
           case RegistryValueKind.ExpandString:
           case RegistryValueKind.DWord:
-          case RegistryValueKind.MultiString:
           case RegistryValueKind.QWord:
-            // MultiString data is a string[], so ToString gives the type name rather than the
-            // strings.
             writer.WriteString(valueData.ToString());
+            break;
+          case RegistryValueKind.MultiString:
+            // The data is a string[]: its strings, one a line.
+            writer.WriteString(string.Join("\n", (string[])valueData));
             break;
 
           case RegistryValueKind.None:
