@@ -19,8 +19,10 @@ public class PrintQueueTests : IDisposable
 
     public PrintQueueTests()
     {
-        // The window's saved geometry: a key without values, as a killed run leaves it, stops the start.
+        // The window's saved geometry: a key without values, as a run killed before it saved them
+        // leaves it; the start takes the defaults.
         Registry.CurrentUser.DeleteSubKeyTree(@"Software\Briverix\PrintQueueUI", false);
+        Registry.CurrentUser.CreateSubKey(@"Software\Briverix\PrintQueueUI").Close();
         var folder = Path.Combine(Ui.RepoRoot, "stubs", "PrintServer", "bin", "Debug");
         server = Process.Start(new ProcessStartInfo("mono", "PrintServer.exe printers.txt") { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true });
         try
@@ -83,12 +85,13 @@ public class PrintQueueTests : IDisposable
         Ui.On(box, () => box.Controls.OfType<Button>().First().PerformClick());
     }
 
+    static byte[] Ints(params int[] values) => values.SelectMany(c => BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder(c))).ToArray();
+
     static int Send(params int[] command)
     {
         using (var client = new TcpClient("127.0.0.1", 49501))
         {
-            var bytes = command.SelectMany(c => BitConverter.GetBytes(System.Net.IPAddress.HostToNetworkOrder(c))).ToArray();
-            client.Client.Send(bytes);
+            client.Client.Send(Ints(command));
             return client.Client.Receive(new byte[8]);
         }
     }
@@ -96,7 +99,8 @@ public class PrintQueueTests : IDisposable
     [Fact]
     public void ConnectListsPrintersAndJobsAndExitSavesTheWindow()
     {
-        Assert.Equal(new[] { "101", "shipping.fmt", "Shipping labels", "1", "WAITING", "20", "20" }, Rows()[0]);
+        // The server sends its replies in pieces; each field is read whole.
+        Assert.Equal(new[] { "101", "shipping.fmt", "Shipping labels", "2", "WAITING", "20", "20" }, Rows()[0]);
         Assert.Equal("FROZEN", Status("103"));
         var printers = Ui.On(queue, () => ((ToolStrip)queue.Controls.Find("toolStrip2", true)[0]).Items.OfType<ToolStripComboBox>().Single().Items.Cast<string>().ToArray());
         Assert.Equal(2, printers.Length);
@@ -111,6 +115,12 @@ public class PrintQueueTests : IDisposable
     [Fact]
     public void FreezeAndUnfreezeAJob()
     {
+        // A notification that breaks off (the connection is reset) does not stop those after it.
+        var broken = new TcpClient("127.0.0.1", 49503).Client;
+        broken.Send(Ints(57));
+        Thread.Sleep(300);
+        broken.LingerState = new LingerOption(true, 0);
+        broken.Close();
         Select("101");
         Click("toolStripBtn_Freeze");
         Ui.WaitFor(() => Status("101") == "FROZEN");
@@ -140,6 +150,7 @@ public class PrintQueueTests : IDisposable
     [Fact]
     public void FreezeAllUnfreezeAllAndCancelAllOnThePrinter()
     {
+        // The combo leaves out the print-to-file printer: its first entry is the server's printer 2.
         Click("freezeAllToolStripMenuItem");
         Ui.WaitFor(() => Status("101") == "FROZEN" && Status("102") == "FROZEN");
         Click("unfreezeAllToolStripMenuItem");
@@ -170,7 +181,7 @@ public class PrintQueueTests : IDisposable
         });
         Ui.Post(edit, Ui.Find<Button>(edit, "button_OK").PerformClick);
         Ui.WaitFor(() => Rows()[0][2] == "Changed");
-        Assert.Equal(new[] { "101", "shipping.fmt", "Changed", "1", "FROZEN", "12", "12" }, Rows()[0]);
+        Assert.Equal(new[] { "101", "shipping.fmt", "Changed", "2", "FROZEN", "12", "12" }, Rows()[0]);
 
         edit = OpenEdit("102");
         Ui.On(edit, () => Ui.Find<TextBox>(edit, "textBox_Desc").Text = "Not saved");
@@ -185,7 +196,8 @@ public class PrintQueueTests : IDisposable
         var edit = OpenEdit("101");
         var batch = Ui.Find<TextBox>(edit, "textBox_BatchSize");
         var start = Ui.Find<TextBox>(edit, "textBox_StartPos");
-        foreach (var (box, value, message) in new[] { (batch, "", "Batch size is not defined."), (batch, "0", "Batch size is too small."), (start, "11", "Starting position is too big.") })
+        // Pasted text passes the key filter.
+        foreach (var (box, value, message) in new[] { (batch, "", "Batch size is not defined."), (batch, "4x", "Batch size is not defined."), (batch, "0", "Batch size is too small."), (start, "11", "Starting position is too big.") })
         {
             Ui.On(edit, () => { batch.Text = "10"; start.Text = "1"; box.Text = value; });
             Ui.Post(edit, Ui.Find<Button>(edit, "button_OK").PerformClick);
@@ -212,7 +224,7 @@ public class PrintQueueTests : IDisposable
         var output = Path.Combine(Path.GetTempPath(), "out.prn");
         Ui.On(edit, () => Ui.Find<TextBox>(edit, "textBox_OutPutFile").Text = output.Replace('/', '\\'));
         Ui.Post(edit, Ui.Find<Button>(edit, "button_OK").PerformClick);
-        Ui.WaitFor(() => Rows()[0][3] == "3");
+        Ui.WaitFor(() => Rows()[0][3] == "1");
     }
 
     static string ShownText(Form box)
@@ -233,7 +245,7 @@ public class PrintQueueTests : IDisposable
         int before = rows().Length;
 
         var buttons = Ui.On(status, () => status.Controls.Find("flowLayoutPanel1", true)[0].Controls.OfType<Button>().Select(b => b.Text).ToArray());
-        Assert.Equal(new[] { "Quit", "Quit", "Cancel print job", "Cancel printer", "Get status", "Recalibrate", "Pause", "Unpause", "Printer status", "Hardware reset", "Set printer clock", "Enter dump mode", "Print head mileage" }, buttons);
+        Assert.Equal(new[] { "Quit", "Cancel print job", "Cancel printer", "Get status", "Recalibrate", "Pause", "Unpause", "Printer status", "Hardware reset", "Set printer clock", "Enter dump mode", "Print head mileage" }, buttons);
 
         Ui.Post(status, Ui.Find<Button>(status, "FunButton5").PerformClick);
         Ui.WaitFor(() => rows().Contains("Last function: 6"));

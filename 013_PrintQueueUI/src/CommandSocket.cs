@@ -4,6 +4,29 @@ using System.Net.Sockets;
 
 namespace printQueueUI
 {
+    /// <summary>
+    /// A receive returns what has arrived so far, which is only part of a field when the data
+    /// comes in several TCP segments.
+    /// </summary>
+    internal static class SocketReceive
+    {
+        /// <summary>
+        /// Receives until size bytes have come or the peer has closed; returns how many came.
+        /// </summary>
+        public static int ReceiveAll(this Socket socket, byte[] buffer, int size, SocketFlags flags)
+        {
+            int received = 0, count;
+            while (received < size && (count = socket.Receive(buffer, received, size - received, flags)) > 0)
+                received += count;
+            return received;
+        }
+
+        public static int ReceiveAll(this Socket socket, byte[] buffer)
+        {
+            return socket.ReceiveAll(buffer, buffer.Length, SocketFlags.None);
+        }
+    }
+
     // class that is reponsible for between CLient and Server
     internal class CommandSocket
     {
@@ -49,7 +72,7 @@ namespace printQueueUI
             {
                 this.m_commandSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP);
                 // Only SocketException becomes false; an address string that cannot be parsed
-                // escapes as FormatException.
+                // escapes as FormatException, once the socket is closed.
                 IPEndPoint serverAddress = new IPEndPoint(IPAddress.Parse(this.m_IPAddress), this.m_PortNumber);
 
                 this.m_commandSocket.Connect(serverAddress);
@@ -61,6 +84,11 @@ namespace printQueueUI
 
                 return false;
             }
+            catch (FormatException)
+            {
+                this.m_commandSocket.Close();
+                throw;
+            }
 
             return true;
 
@@ -68,7 +96,8 @@ namespace printQueueUI
         // Function to close the socket
         public void Close_commandSocket()
         {
-            if ((this.m_commandSocket != null) && this.m_commandSocket.Connected)
+            // A socket the server has dropped is no longer Connected but still has to be closed.
+            if (this.m_commandSocket != null)
             {
                 this.m_commandSocket.Close();
             }
@@ -107,10 +136,10 @@ namespace printQueueUI
             try
             {
                 // Get the response for the command
-                if (this.m_commandSocket.Receive(bytes) != 4)
+                if (this.m_commandSocket.ReceiveAll(bytes) != 4)
                 {
-                    // A short read returns -1, the same value as when disconnected, so callers
-                    // cannot tell it from a server reply of -1.
+                    // A connection closed before four bytes came returns -1, the same value as
+                    // when disconnected, so callers cannot tell it from a server reply of -1.
                     return -1;
                 }
 
@@ -136,9 +165,9 @@ namespace printQueueUI
 
             try
             {
-                // Any read shorter than length returns null; a length of zero returns an empty
-                // array.
-                if (this.m_commandSocket.Receive(buffer, length, SocketFlags.None) != length)
+                // A connection closed before length bytes came returns null; a length of zero
+                // returns an empty array.
+                if (this.m_commandSocket.ReceiveAll(buffer, length, SocketFlags.None) != length)
                 {
                     return null;
                 }

@@ -384,8 +384,7 @@ namespace printQueueUI
             if(this.textBox_BatchSize.Enabled)
             {
                 m_jobPara.m_batchSize.m_Active = true;
-                // Safe to convert here because the KeyPress handlers allow only digits and
-                // MaxLength is 8. The largest possible value, 99999999, fits in an int.
+                // Safe to convert here because the checks above let only a number through.
                 m_jobPara.m_batchSize.m_State = Convert.ToInt32(this.textBox_BatchSize.Text);
             }
             else
@@ -447,7 +446,8 @@ namespace printQueueUI
             else
                 m_jobPara.m_alternateprinter2.m_Active = false;
                                    
-            m_jobPara.m_holdJob.m_Active = true;
+            // As for the other fields, a disabled choice stays inactive.
+            m_jobPara.m_holdJob.m_Active = this.comboBox_HoldJob.Enabled;
             if (this.comboBox_HoldJob.SelectedItem == StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_Y))
                 m_jobPara.m_holdJob.m_State = 1;
             else
@@ -465,14 +465,18 @@ namespace printQueueUI
         }
 
         /// <summary>
-        /// Disabled fields pass without checks. An empty box is reported as not defined.
+        /// Disabled fields pass without checks. An empty box, or one that holds no number, is
+        /// reported as not defined.
         /// </summary>
         private bool validateBatchSize()
         {
             if (!this.textBox_BatchSize.Enabled)
                 return true;
 
-            if (this.textBox_BatchSize.Text.Length == 0)
+            // Empty text, or text that is no number (pasted text passes the key filter), is not
+            // defined.
+            int value;
+            if (!int.TryParse(this.textBox_BatchSize.Text, out value))
             {
                 // The translated message template carries a "%s" placeholder, which is replaced
                 // with the field's label.
@@ -481,7 +485,6 @@ namespace printQueueUI
                 return false;
             }
 
-            int value = Convert.ToInt32(this.textBox_BatchSize.Text);
             if (value < m_jobPara.m_batchSize.m_Minimal)
             {
                 MessageBox.Show(StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_TOO_SMALL).Replace("%s", StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_BATCH_SIZE)));
@@ -504,14 +507,16 @@ namespace printQueueUI
             if (!this.textBox_NumBatch.Enabled)
                 return true;
 
-            if (this.textBox_NumBatch.Text.Length == 0)
+            // Empty text, or text that is no number (pasted text passes the key filter), is not
+            // defined.
+            int value;
+            if (!int.TryParse(this.textBox_NumBatch.Text, out value))
             {
                 MessageBox.Show(StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_NOT_DEF).Replace("%s", StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_NUM_OF_BATCH)));
                 this.textBox_NumBatch.Focus();
                 return false;
             }
 
-            int value = Convert.ToInt32(this.textBox_NumBatch.Text);
             if (value < m_jobPara.m_numOfBatches.m_Minimal)
             {
                 MessageBox.Show(StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_TOO_SMALL).Replace("%s", StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_NUM_OF_BATCH)));
@@ -533,14 +538,16 @@ namespace printQueueUI
             if (!this.textBox_StartPos.Enabled)
                 return true;
 
-            if (this.textBox_StartPos.Text.Length == 0)
+            // Empty text, or text that is no number (pasted text passes the key filter), is not
+            // defined.
+            int value;
+            if (!int.TryParse(this.textBox_StartPos.Text, out value))
             {
                 MessageBox.Show(StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_NOT_DEF).Replace("%s", StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_STARTING_POSITION)));
                 this.textBox_StartPos.Focus();
                 return false;
             }
 
-            int value = Convert.ToInt32(this.textBox_StartPos.Text);
             if (value < m_jobPara.m_startPosition.m_Minimal)
             {
                 MessageBox.Show(StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_TOO_SMALL).Replace("%s", StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_STARTING_POSITION)));

@@ -101,9 +101,8 @@ namespace printQueueUI
                 {
                     if ((printerNum = BitConverter.ToInt32(m_usep, i * 4)) != 0)
                     {
-                        // The comma depends on the slot index, not on what has been written, so a
-                        // zero first slot yields a leading comma, e.g. 0,2 gives ",2".
-                        if (i != 0)
+                        // A comma goes only between printers, e.g. 0,2 gives "2".
+                        if (retStr != "")
                             retStr += ",";
                         retStr += printerNum.ToString();
                     }
@@ -125,29 +124,29 @@ namespace printQueueUI
             }
 
             // The order and sizes here must match the server's record exactly; any shift misaligns
-            // every later field.
+            // every later field. Each field is read whole, however the record is split on the way.
             try
             {
-                MySocket.Receive(m_jobnumber, 4, SocketFlags.Partial);
-                MySocket.Receive(m_holdflag, 4, SocketFlags.Partial);
-                MySocket.Receive(m_cancel, 4, SocketFlags.Partial);
-                MySocket.Receive(m_error, 4, SocketFlags.Partial);
-                MySocket.Receive(m_ondisk, 4, SocketFlags.Partial);
-                MySocket.Receive(m_commandrun, 4, SocketFlags.Partial);
-                MySocket.Receive(m_intervention, 4, SocketFlags.Partial);
-                MySocket.Receive(m_notified, 4, SocketFlags.Partial);
-                MySocket.Receive(m_automation, 4, SocketFlags.Partial);
-                MySocket.Receive(m_status, 4, SocketFlags.Partial);
-                MySocket.Receive(m_printer, 4, SocketFlags.Partial);
-                MySocket.Receive(m_usep, 16, SocketFlags.Partial);
-                MySocket.Receive(m_batsize, 4, SocketFlags.Partial);
-                MySocket.Receive(m_totalformats, 4, SocketFlags.Partial);
-                MySocket.Receive(m_formatsleft, 4, SocketFlags.Partial);
-                MySocket.Receive(lname, labelNameLen * 2, SocketFlags.Partial);
-                MySocket.Receive(jdesc, jobDescLen * 2, SocketFlags.Partial);
-                MySocket.Receive(statusmessage, statusMSGLen * 2, SocketFlags.Partial);
-                MySocket.Receive(m_errorID, 4, SocketFlags.Partial);
-                MySocket.Receive(m_busy, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_jobnumber, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_holdflag, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_cancel, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_error, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_ondisk, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_commandrun, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_intervention, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_notified, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_automation, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_status, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_printer, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_usep, 16, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_batsize, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_totalformats, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_formatsleft, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(lname, labelNameLen * 2, SocketFlags.Partial);
+                MySocket.ReceiveAll(jdesc, jobDescLen * 2, SocketFlags.Partial);
+                MySocket.ReceiveAll(statusmessage, statusMSGLen * 2, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_errorID, 4, SocketFlags.Partial);
+                MySocket.ReceiveAll(m_busy, 4, SocketFlags.Partial);
             }
             catch (SocketException ex)
             {

@@ -90,11 +90,11 @@ namespace printQueueUI
 
 			try
 			{
-				if(MySocket.Receive(m_buf, 4, SocketFlags.Partial) == 4 )
+				if(MySocket.ReceiveAll(m_buf, 4, SocketFlags.Partial) == 4 )
 				{
 					// The server's echoed command replaces the stored one.
 					m_Command  = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(m_buf, 0));
-					if(MySocket.Receive(m_buf, 4, SocketFlags.Partial) == 4)
+					if(MySocket.ReceiveAll(m_buf, 4, SocketFlags.Partial) == 4)
 					{
 						m_ServerReply = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(m_buf, 0));
 					}

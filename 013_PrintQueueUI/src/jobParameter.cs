@@ -48,13 +48,13 @@ namespace printQueueUI
             try
             {
                 // The first 3 bytes are only skipped; the active flag is the fourth byte.
-                socket.Receive(m_active, 3, SocketFlags.Partial);
-                socket.Receive(m_buf, 1, SocketFlags.Partial);
+                socket.ReceiveAll(m_active, 3, SocketFlags.Partial);
+                socket.ReceiveAll(m_buf, 1, SocketFlags.Partial);
                 if(m_buf[0] != 0)
                     m_Active = true;
                 else
                     m_Active = false;
-                socket.Receive(buff520, 520, SocketFlags.Partial);
+                socket.ReceiveAll(buff520, 520, SocketFlags.Partial);
                 UnicodeEncoding unicode = new UnicodeEncoding();
                 // The whole 520 bytes are decoded, so shorter text keeps trailing NUL chars in
                 // m_Status.
@@ -97,10 +97,10 @@ namespace printQueueUI
                 socket.Send(m_buf, 1, SocketFlags.Partial);
                 //convert from .Net string to bytes
                 UnicodeEncoding unicode = new UnicodeEncoding();
-                byte[] _strBuf = unicode.GetBytes(m_Status);
+                byte[] _strBuf = unicode.GetBytes(m_Status ?? "");
                 // Copies the UTF-16 bytes into the zeroed 520-byte field so the rest stays NUL;
-                // text over 260 chars overflows the buffer and ends in the error message box.
-                for(int i = 0; i<_strBuf.Length ; i++)
+                // text over 260 chars is cut to the field, so the fields after it stay in place.
+                for(int i = 0; i<_strBuf.Length && i<520 ; i++)
                     m_strBuf[i] = _strBuf[i];
             
                 socket.Send(m_strBuf, 520, SocketFlags.Partial);      
@@ -156,8 +156,8 @@ namespace printQueueUI
             try
             {
                 // Only the fourth byte carries the active flag.
-                socket.Receive(m_active, 3, SocketFlags.Partial);
-                socket.Receive(m_buf, 1, SocketFlags.Partial);
+                socket.ReceiveAll(m_active, 3, SocketFlags.Partial);
+                socket.ReceiveAll(m_buf, 1, SocketFlags.Partial);
 
                 if(m_buf[0] != 0)
                     m_Active = true;
@@ -165,15 +165,13 @@ namespace printQueueUI
                     m_Active = false;
 
                 // The read order is minimum, maximum, state, matching the send order.
-                socket.Receive(minimal, 4, SocketFlags.Partial);
-                socket.Receive(maximal, 4, SocketFlags.Partial);
-                socket.Receive(state, 4, SocketFlags.Partial);
-                // These are read in host order while sendJobStateParam writes big-endian, so a
-                // value sent then read back comes out with its bytes swapped unless it is
-                // byte-symmetric.
-                m_Minimal = BitConverter.ToInt32(minimal, 0);
-                m_Maximal = BitConverter.ToInt32(maximal, 0);
-                m_State   = BitConverter.ToInt32(state, 0);
+                socket.ReceiveAll(minimal, 4, SocketFlags.Partial);
+                socket.ReceiveAll(maximal, 4, SocketFlags.Partial);
+                socket.ReceiveAll(state, 4, SocketFlags.Partial);
+                // Big-endian, as sendJobStateParam writes them.
+                m_Minimal = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(minimal, 0));
+                m_Maximal = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(maximal, 0));
+                m_State   = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(state, 0));
             }
             catch(Exception e)
             {

@@ -216,7 +216,8 @@ namespace printQueueUI
                 {
                     if ((recvData = commandSocket.ReceiveData(recvLength)) != null)
                     {
-                        int i =0;
+                        // Index 0 belongs to the Quit button, so the function buttons start at 1.
+                        int i = 1;
                         int j = 0;
                         this.flowLayoutPanel1.SuspendLayout();
                         Button tmpButton = new Button();
@@ -373,7 +374,7 @@ namespace printQueueUI
         /// Sends 19, the printer index and the function code. It then waits for a 4-byte reply,
         /// which it does not read, before closing.
         /// </summary>
-        private void sendFunctionCommand()
+        private void sendFunctionCommand(int command)
         {
             CommandSocket commandSocket = new CommandSocket();
             if (!commandSocket.Create_commandSocket())
@@ -383,7 +384,7 @@ namespace printQueueUI
             {
                 commandSocket.SendCommandToServer(PE_CMD_PRINTERFUNCTION);
                 commandSocket.SendCommandToServer(mPrtrIndex);
-                commandSocket.SendCommandToServer((int)this.mCommand);
+                commandSocket.SendCommandToServer(command);
                 commandSocket.ReceiveData(4);
             }
             catch (SocketException e)
@@ -406,14 +407,15 @@ namespace printQueueUI
         }
 
         /// <summary>
-        /// Sends on a separate thread so the dialog does not block on the socket. The code reaches
-        /// that thread through mCommand, which is set before it starts.
+        /// Sends on a separate thread so the dialog does not block on the socket. Each thread gets
+        /// its own copy of the code, so a second click cannot change the first one's.
         /// </summary>
         private void funButton_click(object sender, System.EventArgs e)
         {
             int i = (int)((Button)sender).Tag;
             this.mCommand = Convert.ToInt32(this.prtrFunctionList[i]);
-            Thread sendCommandThread = new Thread(this.sendFunctionCommand);
+            int command = this.mCommand;
+            Thread sendCommandThread = new Thread(() => this.sendFunctionCommand(command));
             sendCommandThread.Start();
         }
          
@@ -492,8 +494,7 @@ namespace printQueueUI
             catch (System.Net.Sockets.SocketException e1)
             {
                 System.Windows.Forms.MessageBox.Show(e1.Message);
-                if (recvSocket.Connected)
-                    recvSocket.Close();
+                recvSocket.Close();
                 return;
             }
 
@@ -505,22 +506,22 @@ namespace printQueueUI
                     // send my printer index to queue server to get the printer status
                     byte[] sendBuffer = BitConverter.GetBytes((IPAddress.HostToNetworkOrder((int)this.mPrtrIndex)));
                     recvSocket.Send(sendBuffer, 4, 0);
-                    // A short read of a 4-byte header ends the worker without a message, unlike a
-                    // SocketException.
-                    if (recvSocket.Receive(recvBuffer) != 4)
-                        return;
+                    // A connection closed inside a 4-byte header ends the worker without a message,
+                    // unlike a SocketException.
+                    if (recvSocket.ReceiveAll(recvBuffer) != 4)
+                        break;
                     recvVariable = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(recvBuffer, 0));
                     if (recvVariable == PE_CMD_STATUSSTRING)
                     {
                         int receiveLength;
                         byte[] recvStatusBuffer = new byte[4];
-                        if (recvSocket.Receive(recvStatusBuffer) != 4)
-                            return;
+                        if (recvSocket.ReceiveAll(recvStatusBuffer) != 4)
+                            break;
                         receiveLength = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(recvStatusBuffer, 0));
                         if (receiveLength > 0)
                         {
                             byte[] recvData = new byte[receiveLength];
-                            if (recvSocket.Receive(recvData, receiveLength, SocketFlags.Partial) != 0)
+                            if (recvSocket.ReceiveAll(recvData, receiveLength, SocketFlags.Partial) != 0)
                             {
                                 string strPrtStatus = Encoding.Unicode.GetString(recvData);
                                 this.backgroundWorker_PrtStatus.ReportProgress(recvVariable, strPrtStatus);
@@ -536,11 +537,12 @@ namespace printQueueUI
                 catch (SocketException e1)
                 {
                     System.Windows.Forms.MessageBox.Show("Printer status receive error: " + e1.Message);
-                    if (recvSocket.Connected)
-                        recvSocket.Close();
                     break;
                 }
             }
+
+            // However the loop ended, the status connection is closed.
+            recvSocket.Close();
 
             // Lets RunWorkerCompleted report Cancelled when the loop ended because of CancelAsync.
             e.Cancel = worker.CancellationPending;

@@ -250,6 +250,7 @@ namespace printQueueUI
 			{
 				System.Windows.Forms.MessageBox.Show("The application cannot listen to the specified port. Restart your system and try it again!");
 				Application.Exit();
+				return;
 			}
 			
 			AcceptConnections();
@@ -316,7 +317,8 @@ namespace printQueueUI
 
 			disableSatausUpdate();
 
-			if(m_serverSocket.Connected == true)
+			// A listening socket is never Connected; closing it also ends the accept loop.
+			if(m_serverSocket != null)
 			{
 				m_serverSocket.Close();
 			}
@@ -444,7 +446,7 @@ namespace printQueueUI
 		private void freezeToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			System.Windows.Forms.ListView.SelectedListViewItemCollection items = this.listView1.SelectedItems;
-			if(items == null)	return;
+			if(items.Count == 0)	return;
 			
 			if(Create_ClientSocket() == false)	return;
 
@@ -475,7 +477,7 @@ namespace printQueueUI
 		private void unFreezeToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			System.Windows.Forms.ListView.SelectedListViewItemCollection items = this.listView1.SelectedItems;
-			if(items == null)	return;
+			if(items.Count == 0)	return;
 			
 			if(Create_ClientSocket() == false)	return;
 			
@@ -505,7 +507,7 @@ namespace printQueueUI
 		private void moveDownToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			System.Windows.Forms.ListView.SelectedListViewItemCollection items = this.listView1.SelectedItems;
-			if(items == null)	return;
+			if(items.Count == 0)	return;
 			
 			if(Create_ClientSocket() == false)	return;
 
@@ -540,7 +542,7 @@ namespace printQueueUI
 		private void moveUpToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			System.Windows.Forms.ListView.SelectedListViewItemCollection items = this.listView1.SelectedItems;
-			if(items == null)	return;
+			if(items.Count == 0)	return;
 			
 			if(Create_ClientSocket() == false)	return;
 
@@ -691,7 +693,7 @@ namespace printQueueUI
 			try
 			{
 				SendCommandToServer(PE_CMD_FREEZEALL, m_clientSocket);
-				SendCommandToServer(this.toolStripComboBox_Printer.SelectedIndex+1, m_clientSocket);	//1-based at server side
+				SendCommandToServer(SelectedPrinterNumber(), m_clientSocket);	//1-based at server side
 				ReceiveCommand(m_clientSocket);
 			}
 			catch(SocketException ee)
@@ -710,7 +712,7 @@ namespace printQueueUI
 			try
 			{
 				SendCommandToServer(PE_CMD_CANCELALL, m_clientSocket);
-				SendCommandToServer(this.toolStripComboBox_Printer.SelectedIndex+1, m_clientSocket);	//1-based at server side
+				SendCommandToServer(SelectedPrinterNumber(), m_clientSocket);	//1-based at server side
 				ReceiveCommand(m_clientSocket);
 			}
 			catch(SocketException ee)
@@ -728,7 +730,7 @@ namespace printQueueUI
 			try
 			{
 				SendCommandToServer(PE_CMD_UNFREEZEALL, m_clientSocket);
-				SendCommandToServer(this.toolStripComboBox_Printer.SelectedIndex+1, m_clientSocket);	//1-based at server side
+				SendCommandToServer(SelectedPrinterNumber(), m_clientSocket);	//1-based at server side
 				ReceiveCommand(m_clientSocket);
 			}
 			catch(SocketException ee)
@@ -741,7 +743,7 @@ namespace printQueueUI
 		private void toolStripBtn_cancel_Click(object sender, EventArgs e)
 		{
 			System.Windows.Forms.ListView.SelectedListViewItemCollection items = this.listView1.SelectedItems;
-			if(items == null)	return;
+			if(items.Count == 0)	return;
             	
 			if(Create_ClientSocket() == false)	return;
 			
@@ -786,9 +788,9 @@ namespace printQueueUI
 		{
 			if(this.toolStripComboBox_Printer.SelectedItem == null) {return;}
 
-			int printerIndex = this.toolStripComboBox_Printer.SelectedIndex+1;	//1-based at server side
-			prtrStatusForm statusform = new prtrStatusForm(	Encoding.Unicode.GetString(m_printerList[toolStripComboBox_Printer.SelectedIndex].name),
-				Encoding.Unicode.GetString(m_printerList[toolStripComboBox_Printer.SelectedIndex].model),	
+			int printerIndex = SelectedPrinterNumber();	//1-based at server side
+			prtrStatusForm statusform = new prtrStatusForm(	Encoding.Unicode.GetString(m_printerList[printerIndex-1].name),
+				Encoding.Unicode.GetString(m_printerList[printerIndex-1].model),	
 				printerIndex );
 			statusform.ShowDialog();
 		}
@@ -805,7 +807,7 @@ namespace printQueueUI
 			string jobNum;
 			byte [] cmdBuff=new byte[4];
 
-			if(items == null)	return;
+			if(items.Count == 0)	return;
 			if(Create_ClientSocket() == false)	return;
 
 			try
@@ -814,7 +816,7 @@ namespace printQueueUI
 				JobOperationCMD operation = new JobOperationCMD(PE_CMD_EDITJOB, int.Parse(jobNum));
 				operation.SendOperationCommand(m_clientSocket);
 
-				m_clientSocket.Receive( cmdBuff, 4, SocketFlags.Partial );
+				m_clientSocket.ReceiveAll( cmdBuff, 4, SocketFlags.Partial );
 				if(  IPAddress.NetworkToHostOrder(  BitConverter.ToInt32( cmdBuff, 0 ) ) ==  PE_CMD_JOBDATA )
 				{
 					if( newPara.receiveJobParamer( m_clientSocket ) )
@@ -837,6 +839,10 @@ namespace printQueueUI
 							operationUpdate.SendOperationCommand(m_clientSocket);
 							Close_clientSocket();
 						}
+					}
+					else
+					{
+						Close_clientSocket();
 					}
 				}
 				else
@@ -895,17 +901,18 @@ namespace printQueueUI
 			}
 			else
 			{
-				this.Location = new Point((int)theKey.GetValue(locationX_Key), (int)theKey.GetValue(locationY_Key));
-				this.Width = (int)theKey.GetValue(formWidth_Key);
-				this.Height = (int)theKey.GetValue(formHeight_Key);
+				// A value that was never saved keeps its default.
+				this.Location = new Point((int)theKey.GetValue(locationX_Key, defaultLocationX), (int)theKey.GetValue(locationY_Key, defaultLocationY));
+				this.Width = (int)theKey.GetValue(formWidth_Key, formWidth);
+				this.Height = (int)theKey.GetValue(formHeight_Key, formHeight);
 						  
-				this.listView1.Columns[0].Width = (int)theKey.GetValue(column1Width_Key);
-				this.listView1.Columns[1].Width = (int)theKey.GetValue(column2Width_Key);
-				this.listView1.Columns[2].Width = (int)theKey.GetValue(column3Width_Key);
-				this.listView1.Columns[3].Width = (int)theKey.GetValue(column4Width_Key);
-				this.listView1.Columns[4].Width = (int)theKey.GetValue(column5Width_Key);
-				this.listView1.Columns[5].Width = (int)theKey.GetValue(column6Width_Key);
-				this.listView1.Columns[6].Width = (int)theKey.GetValue(column7Width_Key);
+				this.listView1.Columns[0].Width = (int)theKey.GetValue(column1Width_Key, this.listView1.Columns[0].Width);
+				this.listView1.Columns[1].Width = (int)theKey.GetValue(column2Width_Key, this.listView1.Columns[1].Width);
+				this.listView1.Columns[2].Width = (int)theKey.GetValue(column3Width_Key, this.listView1.Columns[2].Width);
+				this.listView1.Columns[3].Width = (int)theKey.GetValue(column4Width_Key, this.listView1.Columns[3].Width);
+				this.listView1.Columns[4].Width = (int)theKey.GetValue(column5Width_Key, this.listView1.Columns[4].Width);
+				this.listView1.Columns[5].Width = (int)theKey.GetValue(column6Width_Key, this.listView1.Columns[5].Width);
+				this.listView1.Columns[6].Width = (int)theKey.GetValue(column7Width_Key, this.listView1.Columns[6].Width);
 			}
 		}
 		#region Required code
@@ -1361,10 +1368,7 @@ namespace printQueueUI
 			{
 				System.Windows.Forms.MessageBox.Show("Socket exception: " + ee.SocketErrorCode.ToString());
 				
-				if(m_serverSocket.Connected == true)
-				{
-					m_serverSocket.Close();
-				}
+				m_serverSocket.Close();
 				return false;
 			}
 
@@ -1379,52 +1383,63 @@ namespace printQueueUI
 				Socket theConnection = m_serverSocket.Accept();  
 				if(theConnection != null)
 				{
-					int command = ReceiveCommand(theConnection);
-
-					if( command == PE_COMMAND_STATUSUPDATE )
+					// A notification that breaks off is dropped; the connection is closed and the
+					// next notification is still accepted.
+					try
 					{
-						byte[] flag= new byte[4];
-						try
-						{
+						int command = ReceiveCommand(theConnection);
 
-							if( theConnection.Receive(flag) == 4 )
+						if( command == PE_COMMAND_STATUSUPDATE )
+						{
+							byte[] flag= new byte[4];
+							try
 							{
-								JobUpdateInfo updateInfo = new JobUpdateInfo();
-								if(theConnection.Receive(updateInfo.m_jobStatus, 4, SocketFlags.Partial)==4)
+
+								if( theConnection.ReceiveAll(flag) == 4 )
 								{
-									updateInfo.jobInformation.ReceiveJob(theConnection);
-									backgroundWorker_Listern.ReportProgress(command, updateInfo);
+									JobUpdateInfo updateInfo = new JobUpdateInfo();
+									if(theConnection.ReceiveAll(updateInfo.m_jobStatus, 4, SocketFlags.Partial)==4)
+									{
+										updateInfo.jobInformation.ReceiveJob(theConnection);
+										backgroundWorker_Listern.ReportProgress(command, updateInfo);
+									}
+								}
+							}
+							catch(SocketException ee)
+							{
+								System.Windows.Forms.MessageBox.Show(ee.Message);
+							}
+
+						}
+						else if( command == PE_CMD_STATUSSTRING )
+						{
+							int length;
+							byte[] cmdBuff= new byte[4];
+							theConnection.ReceiveAll(cmdBuff);
+							length = IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0) );
+							if( length > 0 )
+							{
+								byte [] bufsz = new byte[Math.Min(length, theConnection.ReceiveBufferSize)];
+								int received = theConnection.ReceiveAll( bufsz, bufsz.Length, SocketFlags.Partial );
+								if(received != 0)
+								{
+									string str= Encoding.Unicode.GetString( bufsz, 0, received );
+									backgroundWorker_Listern.ReportProgress(command, str);
 								}
 							}
 						}
-						catch(SocketException ee)
+						else
 						{
-							System.Windows.Forms.MessageBox.Show(ee.Message);
-						}
-
-					}
-					else if( command == PE_CMD_STATUSSTRING )
-					{
-						int length;
-						byte[] cmdBuff= new byte[4];
-						theConnection.Receive(cmdBuff);
-						length = IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0) );
-						if( length > 0 )
-						{
-							byte [] bufsz = new byte[Math.Min(length, theConnection.ReceiveBufferSize)];
-							int received = theConnection.Receive( bufsz, bufsz.Length, SocketFlags.Partial );
-							if(received != 0)
-							{
-								string str= Encoding.Unicode.GetString( bufsz, 0, received );
-								backgroundWorker_Listern.ReportProgress(command, str);
-							}
+							backgroundWorker_Listern.ReportProgress(command, null);
 						}
 					}
-					else
+					catch(SocketException)
 					{
-						backgroundWorker_Listern.ReportProgress(command, null);
 					}
-					theConnection.Close();
+					finally
+					{
+						theConnection.Close();
+					}
 				}			
 			}  
 		}
@@ -1448,10 +1463,8 @@ namespace printQueueUI
 
 		private void Close_clientSocket()
 		{   
-			if(m_clientSocket.Connected == true)
-			{
-				m_clientSocket.Close();
-			}   
+			// A socket the server has dropped is no longer Connected but still has to be closed.
+			m_clientSocket.Close();
 		}
 
 		private bool WantReconnectClientSocket()
@@ -1487,8 +1500,7 @@ namespace printQueueUI
 			}
 			finally
 			{
-				if(m_clientSocket.Connected == true)
-					m_clientSocket.Close();
+				m_clientSocket.Close();
 			}
 			return noError;
 		}
@@ -1522,7 +1534,7 @@ namespace printQueueUI
 
 			try
 			{
-				if(mySocket.Receive(cmdBuff) != 4) {return -1;}
+				if(mySocket.ReceiveAll(cmdBuff) != 4) {return -1;}
 				Cmd = IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0) );
 			}
 			catch
@@ -1544,12 +1556,12 @@ namespace printQueueUI
 			try
 			{
 				m_clientSocket.Send(dht, 4, SocketFlags.None);
-				m_clientSocket.Receive(cmdBuff);
+				m_clientSocket.ReceiveAll(cmdBuff);
 				if(IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0)) != PE_COMMAND_PRINTERLIST )
 				{
 					return;
 				}
-				m_clientSocket.Receive(cmdBuff);	//printer list count;
+				m_clientSocket.ReceiveAll(cmdBuff);	//printer list count;
 
 				int printerCount = IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0) );
 				this.m_printerList = new PrinterInfo[printerCount];
@@ -1557,14 +1569,14 @@ namespace printQueueUI
 				for(int i=0; i<printerCount; ++i)
 				{
 					m_printerList[i] = new PrinterInfo();
-					m_clientSocket.Receive(m_printerList[i].modelCode, 1, SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].vendor,  1,	SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].driver,  1, SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].fileout,  1,SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].model, PrinterInfo.descLen*2,SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].name, PrinterInfo.nameLen*2, SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].desc, PrinterInfo.descLen*2, SocketFlags.Partial);
-					m_clientSocket.Receive(m_printerList[i].port, PrinterInfo.portLen*2, SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].modelCode, 1, SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].vendor,  1,	SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].driver,  1, SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].fileout,  1,SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].model, PrinterInfo.descLen*2,SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].name, PrinterInfo.nameLen*2, SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].desc, PrinterInfo.descLen*2, SocketFlags.Partial);
+					m_clientSocket.ReceiveAll(m_printerList[i].port, PrinterInfo.portLen*2, SocketFlags.Partial);
 
 					if(m_printerList[i].fileout[0] != 1)	//fileout
 					{
@@ -1607,14 +1619,14 @@ namespace printQueueUI
 			try
 			{
 				m_clientSocket.Send(dht, 4, SocketFlags.None);
-				m_clientSocket.Receive(cmdBuff);
+				m_clientSocket.ReceiveAll(cmdBuff);
 				if(IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0)) != PE_COMMAND_JOBLIST )
 				{
 					Close_clientSocket();
 					return;
 				}
 
-				m_clientSocket.Receive(cmdBuff);
+				m_clientSocket.ReceiveAll(cmdBuff);
 				count = IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0) );
 				listView1.BeginUpdate();
 				for(int i=0; i<count ; ++i)
@@ -1653,6 +1665,16 @@ namespace printQueueUI
 			Close_clientSocket();
 		}
 		#endregion
+
+		/// <summary>
+		/// The server's 1-based number of the printer chosen in the combo box, from the "N: " its
+		/// text starts with; the combo leaves print-to-file printers out, so its index is not it.
+		/// </summary>
+		private int SelectedPrinterNumber()
+		{
+			string printer = (string)this.toolStripComboBox_Printer.SelectedItem;
+			return int.Parse(printer.Substring(0, printer.IndexOf(':')));
+		}
 
 		private void UpdateStatusBar()
 		{

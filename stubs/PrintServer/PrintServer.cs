@@ -3,7 +3,8 @@
 // (see printers.txt), answers the client's commands on port 49501, streams printer status on 49502,
 // keeps the queue and changes it on each command, and pushes each change to the client's port
 // 49503 while the client has status updates enabled. Protocol: ints big-endian unless noted, text
-// UTF-16LE in fixed NUL-padded fields; one reply or push is written as one buffer.
+// UTF-16LE in fixed NUL-padded fields; a reply or push goes out in two TCP segments, as a network
+// may deliver it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -263,8 +264,7 @@ namespace PrintServer
                 {
                     client.Connect(IPAddress.Loopback, ClientPort);
                     byte[] head = Ints(50, 0);
-                    byte[] message = head.Concat(BitConverter.GetBytes(kind)).Concat(JobInfo(job)).ToArray();
-                    client.Client.Send(message);
+                    Send(client.Client, head, BitConverter.GetBytes(kind), JobInfo(job));
                 }
             }
             catch (SocketException)
@@ -302,7 +302,7 @@ namespace PrintServer
             return b;
         }
 
-        // jobParameter, 1764 bytes, little-endian ints: text fields (3 pad bytes, active byte, 260
+        // jobParameter, 1764 bytes, big-endian ints: text fields (3 pad bytes, active byte, 260
         // characters) and number fields (3 pad bytes, active byte, minimum, maximum, value).
         static byte[] JobParameter(Job job)
         {
@@ -336,9 +336,7 @@ namespace PrintServer
         static void PutState(byte[] b, int offset, bool active, int minimum, int maximum, int value)
         {
             b[offset + 3] = (byte)(active ? 1 : 0);
-            PutLE(b, offset + 4, minimum);
-            PutLE(b, offset + 8, maximum);
-            PutLE(b, offset + 12, value);
+            Ints(minimum, maximum, value).CopyTo(b, offset + 4);
         }
 
         static void PutLE(byte[] b, int offset, int value)
@@ -359,7 +357,11 @@ namespace PrintServer
 
         static void Send(Socket client, params byte[][] parts)
         {
-            client.Send(parts.SelectMany(p => p).ToArray());
+            byte[] message = parts.SelectMany(p => p).ToArray();
+            int half = message.Length / 2;
+            client.Send(message, 0, half, SocketFlags.None);
+            Thread.Sleep(100);
+            client.Send(message, half, message.Length - half, SocketFlags.None);
         }
 
         static int ReadInt(Socket client)
