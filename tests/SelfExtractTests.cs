@@ -63,6 +63,7 @@ public class SelfExtractTests
         AddUninstaller("OldEasy", "EASYLABEL 7.0.1950", "MsiExec.exe /I{0LD-EASY}");
         AddUninstaller("NewEasy", "EASYLABEL 7.0.1999", "MsiExec.exe /I{NEW-EASY}");
         AddUninstaller("OldSetup", "EASYLABEL 6.0.1800", @"C:\Old\uninst.exe /S");
+        AddUninstaller("Tools", "EASYLABEL Tools", "MsiExec.exe /I{TOOLS}");
         AddUninstaller("Engine", "Microsoft Access database engine 2016", "MsiExec.exe /X{ENGINE}");
         try
         {
@@ -88,7 +89,7 @@ public class SelfExtractTests
         Assert.Contains("msiexec.exe /X {ENGINE} /qb", calls);
         Assert.Contains("msiexec.exe /X {0LD-EASY} /qb", calls);
         Assert.Contains(@"cmd /C C:\Old\uninst.exe /S", calls);
-        Assert.DoesNotContain(calls, c => c.Contains("NEW-EASY"));
+        Assert.DoesNotContain(calls, c => c.Contains("NEW-EASY") || c.Contains("TOOLS"));
     }
 
     [Fact]

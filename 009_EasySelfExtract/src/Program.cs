@@ -41,9 +41,10 @@ namespace EasySelfExtract {
                          ! displayName.EndsWith("(32-bit)", StringComparison.OrdinalIgnoreCase) &&
                          ! displayName.EndsWith("(64-bit)", StringComparison.OrdinalIgnoreCase) ) {
                         // The text after the last dot is the build number, e.g. "EASYLABEL
-                        // 7.0.1950" gives 1950. A non-numeric tail, or one above 32767, throws.
+                        // 7.0.1950" gives 1950. A name without one, a non-numeric tail or one
+                        // above 32767 is no old version and stays.
                         int j = displayName.LastIndexOf( '.' );
-                        if ( Convert.ToInt16( displayName.Substring( j + 1, displayName.Length - j - 1 ) ) <= 1958 ) {
+                        if ( short.TryParse( displayName.Substring( j + 1, displayName.Length - j - 1 ), out short build ) && build <= 1958 ) {
                             ProcessStartInfo psi;
                             // msiexec gets only the product code from the first '{' on, e.g.
                             // "MsiExec.exe /I{X}" gives "{X}".
@@ -67,8 +68,10 @@ namespace EasySelfExtract {
                             commandwindow.WaitForExit();
                         }
                     }
+                    unistallkeys.Close();
                 }
             }
+            regKey.Close();
         }
 
         /// <summary>
@@ -103,8 +106,10 @@ namespace EasySelfExtract {
                             regList.Add( regDb );
                         }
                     }
+                    unistallkeys.Close();
                 }
             }
+            regKey0.Close();
         }
 
         /// <summary>
@@ -224,12 +229,15 @@ namespace EasySelfExtract {
         }
 
         /// <summary>
-        /// The image is read straight from the archive, so it can be shown before extraction.
+        /// The image is read straight from the archive, so it can be shown before extraction. A
+        /// copy is returned, since an image read from a stream needs the stream as long as it is
+        /// drawn.
         /// </summary>
         static Image ExtractSplashImage( Extractor extractor ) {
             string splashImageRelPath = extractor.Index.SplashImage;
-            using ( Stream imageStream = extractor.OpenItem( splashImageRelPath ) ) {
-                return Image.FromStream( imageStream );
+            using ( Stream imageStream = extractor.OpenItem( splashImageRelPath ) )
+            using ( Image image = Image.FromStream( imageStream ) ) {
+                return new Bitmap( image );
             }
         }
 
@@ -258,19 +266,22 @@ namespace EasySelfExtract {
 
             using (var extractor = new Extractor()) {
                 var splashForm = new SplashScreenForm(ExtractSplashImage(extractor));
+                // The window's handle exists from here, so a close posted by the worker waits for
+                // the message loop even when the work ends before the loop starts.
+                IntPtr splashHandle = splashForm.Handle;
 
                 // Install work runs off the UI thread so the splash keeps painting.
-                // Application.Exit in finally closes the splash even if a step throws, and the
+                // Closing the splash in finally ends the loop even if a step throws, and the
                 // await below rethrows it.
                 var cleanupTask = Task.Run(() => {
                     try {
                         ExtractAndInstall(extractor, args);
                     } finally {
-                        Application.Exit();
+                        splashForm.BeginInvoke(new Action(splashForm.Close));
                     }
                 });
 
-                // Blocks until Application.Exit. The extractor stays open until the worker has
+                // Blocks until the splash closes. The extractor stays open until the worker has
                 // finished.
                 Application.Run(splashForm);
                 await cleanupTask;
