@@ -130,13 +130,22 @@ namespace WibukeyCPL
             wkxtStatusPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wkxtStatus));
             Marshal.StructureToPtr(wkxtStatus, wkxtStatusPtr, false);
             // The native call works on the unmanaged copies, not on the managed structs.
-            wk.DllCaller.GetRemoteContext2(wkxrmtContextPtr, wkxtStatusPtr);
-            
+            int created = wk.DllCaller.GetRemoteContext2(wkxrmtContextPtr, wkxtStatusPtr);
+            Marshal.FreeHGlobal(wkxtStatusPtr);
+            Marshal.FreeHGlobal(wkxrmtContextPtr);
+
+            // Zero means no file was made: the runtime's error is shown instead.
+            if (created == 0)
+            {
+                MessageBox.Show(new WibuKeyException((HWKBENTRY)0, (HWKBSYSTEM)0, wk).Message,
+                    msgStr.GetTranslation(MessageStrings.MessageID.GENERAL_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
 
             MessageBox.Show(String.Format(
                     msgStr.GetTranslation(MessageStrings.MessageID.SUCCESS_MSG_REMOTE_CONTEXT_CREATED),
                     remoteContextFileName),
-                    msgStr.GetTranslation(MessageStrings.MessageID.GENERAL_ERROR), 
+                    msgStr.GetTranslation(MessageStrings.MessageID.GENERAL_EASYLABEL_KEY), 
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             Application.Exit();
@@ -193,34 +202,43 @@ namespace WibukeyCPL
                 for (int i = 0; i < serverHosts.Length; i++)
                 {
                     HWKBSYSTEM system = helperFunctions.AccessSilent(serverHosts[i]);
-                    string[] ports = wk.WkbEnumPorts(system, 0);
-                    for (int j = 0; j < ports.Length; j++)
+                    // The host is released even when listing its ports or boxes fails.
+                    try
                     {
-                        wk.WkbListPort(system, 0, ports[j], out serialnumbers);
-                        for (int k = 0; k < serialnumbers.Length; k++)
+                        string[] ports = wk.WkbEnumPorts(system, 0);
+                        for (int j = 0; j < ports.Length; j++)
                         {
-                            wk.WkbListBox(system, 0, ports[j], serialnumbers[k], out boxes[foundBoxes]);
+                            wk.WkbListPort(system, 0, ports[j], out serialnumbers);
+                            for (int k = 0; k < serialnumbers.Length; k++)
                             {
-                                // Only a box whose first entry has one of these firm codes counts,
-                                // and any other box is overwritten by the next read.
-                                if (boxes[foundBoxes].awkbbxe[0].ulFirmCode == 0x3D1A3 || boxes[foundBoxes].awkbbxe[0].ulFirmCode == 0x87D)
+                                wk.WkbListBox(system, 0, ports[j], serialnumbers[k], out boxes[foundBoxes]);
                                 {
-                                    servername[foundBoxes] = serverHosts[i];
-                                    foundBoxes++;   // we get access for cmb_keyfile_selection to these dongle's information
-                                    if (foundBoxes == servername.Length)
+                                    // Only a box whose first entry has one of these firm codes counts,
+                                    // and any other box is overwritten by the next read.
+                                    if (boxes[foundBoxes].awkbbxe[0].ulFirmCode == 0x3D1A3 || boxes[foundBoxes].awkbbxe[0].ulFirmCode == 0x87D)
                                     {
-                                        // When a box matches, the array grows from 100 to 200
-                                        // entries.
-                                        Array.Resize(ref servername, servername.Length + 100); // we got more then 100 SW Dongle - very unusual, and in that case- array will be enlarged
+                                        servername[foundBoxes] = serverHosts[i];
+                                        foundBoxes++;   // we get access for cmb_keyfile_selection to these dongle's information
+                                        if (foundBoxes == servername.Length)
+                                        {
+                                            // When a box matches, the array grows from 100 to 200
+                                            // entries.
+                                            Array.Resize(ref servername, servername.Length + 100); // we got more then 100 SW Dongle - very unusual, and in that case- array will be enlarged
+                                        }
+                                        // The serial number is the first matching dongle's.
+                                        if (foundBoxes == 1)
+                                            wkSN = serialnumbers[k].ToString();
+                                        break; // one dongle of this port is enough
                                     }
-                                    wkSN = serialnumbers[k].ToString();
-                                    break; // to get only one dongle and break out when we got the first one
-                                }
 
+                                }
                             }
                         }
                     }
-                    wk.WkbRelease(system);
+                    finally
+                    {
+                        wk.WkbRelease(system);
+                    }
                 }
 
                 // Both arrays are trimmed to foundBoxes, so when nothing matches they are returned

@@ -171,6 +171,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 			WKXTSTATUS status = new WKXTSTATUS();
 			status.mcbStructSize = Marshal.SizeOf(status);
 			IntPtr pRc = IntPtr.Zero, pStatus = IntPtr.Zero;
+			int created = 0;
 			try
 			{ 
 				// The native call takes raw pointers, so both structs are copied into unmanaged
@@ -179,9 +180,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 				Marshal.StructureToPtr(rc, pRc, false);
 				pStatus = Marshal.AllocHGlobal(Marshal.SizeOf(status));
 				Marshal.StructureToPtr(status, pStatus, false);
-				// The return code is not checked, so the success message below is shown whatever
-				// the call reports.
-				wk.DllCaller.GetRemoteContext2(pRc, pStatus);
+				// Zero means no file was made.
+				created = wk.DllCaller.GetRemoteContext2(pRc, pStatus);
 			}
 			finally
 			{
@@ -193,6 +193,11 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 				{
 					Marshal.FreeHGlobal(pRc);
 				}
+			}
+			if (created == 0)
+			{
+				MessageBox.Show(new WibuKeyException((HWKBENTRY)0, (HWKBSYSTEM)0, wk).Message, WibuKeyID_Strings.easylabel_lic_tool, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
 			}
 			MessageBox.Show(string.Format(WibuKeyID_Strings.rtc_created, rtcName), WibuKeyID_Strings.easylabel_lic_tool, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 		}
