@@ -70,7 +70,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 
         private void Completed(Object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Error != null)
+            // A download cancelled by closing the form carries an error too; it is not reported.
+            if (e.Error != null && !e.Cancelled)
             {
                 MessageBox.Show(e.Error.Message, WibuKeyID_Strings.easylabel_lic_tool);
                 button_DownloadDriver.Enabled = true;
@@ -109,6 +110,10 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                webClient.Dispose();
             }
             base.Dispose(disposing);
         }

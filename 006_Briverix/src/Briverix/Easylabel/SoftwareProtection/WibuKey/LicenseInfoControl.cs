@@ -13,6 +13,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey {
 	public class LicenseInfoControl : UserControl {
 
 		private bool hasAdjacentVersions = false;
+		// The bold font of the value labels, made anew by each InitFonts.
+		private Font valueFont;
 
 		private IContainer components;
 
@@ -118,11 +120,13 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey {
 		private void InitFonts() {
 			Font boldFont = new Font(Font, FontStyle.Bold);
 			// Only column 1 (the value labels) turns bold; empty cells return null and are
-			// skipped.
+			// skipped. They share one bold font, and the one of the previous call is released.
 			for (int i = 0; i < tableLayoutPanelLicenseInfo.RowCount; i++) {
 				Control control = tableLayoutPanelLicenseInfo.GetControlFromPosition(1, i);
-				if (control != null) { control.Font = new Font(boldFont, FontStyle.Bold); }
+				if (control != null) { control.Font = boldFont; }
 			}
+			valueFont?.Dispose();
+			valueFont = boldFont;
 		}
 
 		private void ApplyTranslations() {
