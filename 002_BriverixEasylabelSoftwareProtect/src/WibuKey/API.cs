@@ -501,10 +501,11 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
         public HWKBSYSTEM WkbAccess(uint flCtrl, WKBACCESS pvCtrl)
         {
             IntPtr wkbWkbAccess = IntPtr.Zero;
+            IntPtr serverName = IntPtr.Zero;
             HWKBSYSTEM hwkbsys = default(HWKBSYSTEM);
             try
             {
-                Serializer.ZeroTerminate(pvCtrl.pszServerName);
+                serverName = Serializer.ZeroTerminate(pvCtrl.pszServerName);
                 wkbWkbAccess = Marshal.AllocHGlobal(Marshal.SizeOf(pvCtrl));
                 Marshal.StructureToPtr(pvCtrl, wkbWkbAccess, false);
 
@@ -521,6 +522,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             }
             finally
             {
+                Marshal.FreeHGlobal(serverName);
                 Marshal.FreeHGlobal(wkbWkbAccess);
             }
         }
