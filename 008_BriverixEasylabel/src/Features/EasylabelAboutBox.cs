@@ -129,7 +129,8 @@ namespace Briverix.Easylabel.Features
             }
 
             // Get the image:
-            System.Drawing.Image image = System.Drawing.Image.FromStream(assembly.GetManifestResourceStream(resourceName));
+            System.IO.Stream imageStream = assembly.GetManifestResourceStream(resourceName);
+            System.Drawing.Image image = System.Drawing.Image.FromStream(imageStream);
 
             // Graphics.FromImage throws for indexed pixel formats, so each splash PNG must decode
             // to a non-indexed format to be drawn on.
@@ -168,6 +169,7 @@ namespace Briverix.Easylabel.Features
                     }
             }
 
+            font.Dispose();
             font = new Font("Verdana", 12, FontStyle.Regular, GraphicsUnit.Pixel);
             rectangleF.Y = 343;
             graphics.DrawString("Copyright © 1993-2026 Briverix Systems, Inc.", font, brush, rectangleF, stringFormat);
@@ -175,6 +177,14 @@ namespace Briverix.Easylabel.Features
             // Returns a new Bitmap built from the drawn image, so callers get a Bitmap whatever
             // type FromStream produced.
             Bitmap returnImage = new Bitmap(image);
+
+            // The copy needs none of what it was drawn with.
+            stringFormat.Dispose();
+            font.Dispose();
+            brush.Dispose();
+            graphics.Dispose();
+            image.Dispose();
+            imageStream.Dispose();
 
             return (returnImage);
         }
@@ -585,8 +595,16 @@ namespace Briverix.Easylabel.Features
 
         private void licenseRichTextBox_LinkClicked(Object sender, LinkClickedEventArgs e)
         {
-            // LinkText is the link the rich text box detected in the license text.
-            System.Diagnostics.Process.Start(e.LinkText);
+            // LinkText is the link the rich text box detected in the license text. As for the other
+            // links, Win32Exception covers the case where nothing can open it.
+            try
+            {
+                System.Diagnostics.Process.Start(e.LinkText);
+            }
+            catch (System.ComponentModel.Win32Exception we)
+            {
+                MessageBox.Show(we.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
         }
     }
 }
