@@ -176,12 +176,15 @@ public class PrintQueueTests : IDisposable
         {
             Ui.Find<TextBox>(edit, "textBox_BatchSize").Text = "4";
             Ui.Find<TextBox>(edit, "textBox_NumBatch").Text = "3";
-            Ui.Find<TextBox>(edit, "textBox_Desc").Text = "Changed";
+            // Longer than the 260 characters the server takes: cut to fit.
+            Ui.Find<TextBox>(edit, "textBox_Desc").Text = "Changed" + new string('.', 300);
             Ui.Find<ComboBox>(edit, "comboBox_HoldJob").SelectedIndex = 0;
         });
         Ui.Post(edit, Ui.Find<Button>(edit, "button_OK").PerformClick);
-        Ui.WaitFor(() => Rows()[0][2] == "Changed");
-        Assert.Equal(new[] { "101", "shipping.fmt", "Changed", "2", "FROZEN", "12", "12" }, Rows()[0]);
+        // The list shows the first 128 characters.
+        var shown = "Changed" + new string('.', 121);
+        Ui.WaitFor(() => Rows()[0][2] == shown);
+        Assert.Equal(new[] { "101", "shipping.fmt", shown, "2", "FROZEN", "12", "12" }, Rows()[0]);
 
         edit = OpenEdit("102");
         Ui.On(edit, () => Ui.Find<TextBox>(edit, "textBox_Desc").Text = "Not saved");
