@@ -250,7 +250,7 @@ namespace Briverix.XML.Configuration
 		public void Write()
 		{
 			// Nothing is saved unless the caller asked for a writable key when constructing this
-			// object.
+			// object, or the defaults of a new key are being saved.
 			if (theKey != null && isWritable)
 			{
 				// Lock any other threads from writing at this same time.
