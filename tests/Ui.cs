@@ -54,6 +54,13 @@ static class Ui
         var thread = new Thread(() =>
         {
             new WindowsFormsSynchronizationContext();
+            // libgdiplus now and then fails to paint a control's background (GDI+ GenericError);
+            // that paint is dropped, and the next one draws it. Any other exception in a handler
+            // ends the message loops, as Mono does with no handler.
+            Application.ThreadException += (sender, e) =>
+            {
+                if (!e.Exception.Message.StartsWith("Generic Error [GDI+")) Application.Exit();
+            };
             foreach (var action in work.GetConsumingEnumerable()) action();
         }) { IsBackground = true };
         thread.SetApartmentState(ApartmentState.STA);
