@@ -21,8 +21,8 @@ namespace Briverix.XML.Monitor
 
         public EasyXMLCommandExtractor(string XMLFileName, EventLog LogToUse, ELabelInfoClass axELabelInfoControl)
         {
-            string PathlessFile = Path.GetDirectoryName(XMLFileName);
-            if (!File.Exists(PathlessFile + "\\label.dtd"))
+            string XMLFileDirectory = Path.GetDirectoryName(XMLFileName);
+            if (!File.Exists(XMLFileDirectory + "\\label.dtd"))
             {
                 LogToUse?.WriteEntry("Label.DTD does not exist in the monitored folder. Run the XML Configuration to restore this file.", EventLogEntryType.Error);
                 return;
@@ -74,8 +74,7 @@ namespace Briverix.XML.Monitor
                 xr.Read();  /* <!DOCTYPE ...> */
                 xr.MoveToElement();
                 xr.Read();  /* <printing> */
-                string Nm = xr.Name;
-                if (Nm.Equals("smartxsf"))
+                if (xr.Name.Equals("smartxsf"))
                 {
                     return 1;				/* SAP XML file */
                 }

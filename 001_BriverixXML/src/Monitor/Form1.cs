@@ -485,13 +485,13 @@ namespace Briverix.XML.Monitor
 			}
 			else
 			{
-				string sredText = 
+				string sErrorText = 
 					"The monitored directory cannot be found or is not accessible. Please verify that it still exists and is available.";
 
-				MessageBox.Show(sredText, "Monitored Directory Not Found", 
+				MessageBox.Show(sErrorText, "Monitored Directory Not Found", 
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-				this.eventLog1.WriteEntry(sredText, EventLogEntryType.Error);
+				this.eventLog1.WriteEntry(sErrorText, EventLogEntryType.Error);
 
 				this.monitoredPathLabel.Text = "Monitored Path: <NONE>";
 			}
@@ -707,8 +707,7 @@ namespace Briverix.XML.Monitor
                 else
                 {
                     // Extract the command from the XML file.
-                    EasyXMLCommandExtractor theCommands = new EasyXMLCommandExtractor(aFile, eventLog1, axELabelInfoControl)
-                    ;
+                    EasyXMLCommandExtractor theCommands = new EasyXMLCommandExtractor(aFile, eventLog1, axELabelInfoControl);
 
                     for (int i = 0; i < theCommands.formats.Count; i++)
                     {

@@ -112,10 +112,7 @@ namespace Briverix.XML.Monitor
 								// This can only be the label tag
 								if (xmlValidatingReader.Name != "label")
 								{
-									Exception io_ex;
-									io_ex = new Exception("Invalid Name: " + xmlValidatingReader.Name);
-
-									throw io_ex;
+									throw new Exception("Invalid Name: " + xmlValidatingReader.Name);
 								}
 
 								break;
@@ -164,8 +161,7 @@ namespace Briverix.XML.Monitor
 					// The field name is remapped, and its value is the text content that
 					// ReadString returns.
 					theFieldsInfo.whenPrintedFieldName = remapFieldname.RemapVariableName(xmlValidatingReader.GetAttribute("name"));
-					string theFieldValue = xmlValidatingReader.ReadString();
-					theFieldsInfo.whenPrintedFieldValue = theFieldValue;
+					theFieldsInfo.whenPrintedFieldValue = xmlValidatingReader.ReadString();
 
 					theFormat.theWhenPrintedFields.Add(theFieldsInfo);
 					break;
@@ -250,10 +246,7 @@ namespace Briverix.XML.Monitor
 
 				// Any other attribute aborts the whole file.
 				default:
-					Exception io_ex;
-					io_ex = new Exception("Invalid Attribute: " + xmlValidatingReader.Name);
-
-					throw io_ex;
+					throw new Exception("Invalid Attribute: " + xmlValidatingReader.Name);
 			}
 		}
 
@@ -267,10 +260,7 @@ namespace Briverix.XML.Monitor
 				(xmlValidatingReader.Name != "labels")   &&
 				(xmlValidatingReader.Name != ""))
 			{
-				Exception io_ex;
-				io_ex = new Exception("Invalid Name: " + xmlValidatingReader.Name);
-
-				throw io_ex;
+				throw new Exception("Invalid Name: " + xmlValidatingReader.Name);
 			}
 		}
 

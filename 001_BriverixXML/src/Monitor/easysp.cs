@@ -245,8 +245,8 @@ namespace Briverix.XML.Monitor
 		{
 			try
 			{
-				AsyncCallback recieveData = new AsyncCallback(app.OnReceivedData);
-				m_sock.BeginReceive(m_byBuff, 0, m_byBuff.Length, SocketFlags.None, recieveData, this);
+				AsyncCallback receiveData = new AsyncCallback(app.OnReceivedData);
+				m_sock.BeginReceive(m_byBuff, 0, m_byBuff.Length, SocketFlags.None, receiveData, this);
 			}
 			catch(Exception e)
 			{

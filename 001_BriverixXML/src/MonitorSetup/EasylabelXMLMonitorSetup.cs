@@ -625,7 +625,7 @@ namespace Briverix.XML.MonitorSetup
 				string[] tempString = new string[printerNameListBox.SelectedItems.Count];
 				for(short i=0; i<printerNameListBox.SelectedItems.Count; i++)
 				{
-					tempString[i] = (string)printerNameListBox.SelectedItems[i].ToString();
+					tempString[i] = printerNameListBox.SelectedItems[i].ToString();
 				}
 				// This is replaced only when the count is within the limit, so returning to the
 				// page reselects these names.
@@ -696,10 +696,9 @@ namespace Briverix.XML.MonitorSetup
 			try
 			{
 				// Will throw an exception if invalid.
-				ushort testValue = 0;
 				// Non-digit or empty text throws a format error, and negative values or values
 				// above 65535 throw an overflow, so a true result means 1 to 65535.
-				testValue = Convert.ToUInt16(textBoxToCheck.Text);
+				ushort testValue = Convert.ToUInt16(textBoxToCheck.Text);
 				// Zero is sent through the same catch path as bad text so it gets the same
 				// message.
 				if (testValue == 0)
@@ -780,7 +779,7 @@ namespace Briverix.XML.MonitorSetup
 			string[] tempString = new string[summaryPrintersListBox.Items.Count];
 			for (short i=0; i<summaryPrintersListBox.Items.Count; i++)
 			{
-				tempString[i] = (string) summaryPrintersListBox.Items[i].ToString();
+				tempString[i] = summaryPrintersListBox.Items[i].ToString();
 			}
 
 			configuration.Printers = tempString;
@@ -808,8 +807,7 @@ namespace Briverix.XML.MonitorSetup
 			}
 
 			// Send an event through if anyone wants to know.
-			EventArgs eventArgs = new EventArgs();
-			OnSetupFinished(eventArgs);
+			OnSetupFinished(new EventArgs());
 		}
 
 		public event SetupFinishedEventHandler SetupFinished;

@@ -1,4 +1,4 @@
-// Named by WizardForm.cs's using line; nothing from it is used yet.
+// Named by PageEventHandler.cs's using line; nothing from it is used yet.
 namespace MultiLang.NET
 {
 }

@@ -145,9 +145,9 @@ namespace Briverix.XML.Monitor
 						
 						// Fields are indexed from 1, hence loop+1. Unnamed fields are left out of
 						// the names list.
-						if (((Ifield)ELabelInfo1.get_Field(loop+1)).Name != "")
+						if (ELabelInfo1.get_Field(loop+1).Name != "")
 						{
-							whenPrintedNames.Add(((Ifield)ELabelInfo1.get_Field(loop+1)).Name);
+							whenPrintedNames.Add(ELabelInfo1.get_Field(loop+1).Name);
 						}
 						whenPrintedFieldsFound.Add(false);
 					}
