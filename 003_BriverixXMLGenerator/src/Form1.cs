@@ -911,8 +911,7 @@ namespace Briverix.XML.Generator
 				return;
 			}
 
-			bool returnVal;
-			returnVal = CheckForValidNumericData(numberOfFormatsTextBox,"Incorrect Number of Formats",
+			bool returnVal = CheckForValidNumericData(numberOfFormatsTextBox,"Incorrect Number of Formats",
 				"The number of formats must be between 1 and 65535.",formatFileWizardPage,e);
 
 			if(returnVal)
@@ -1232,8 +1231,8 @@ namespace Briverix.XML.Generator
 		private ThePropertyBag.Windows.Forms.PropertyBag GetWhenPrintedPropertyBag(bool ReadOnly)
 		{
 			ThePropertyBag.Windows.Forms.PropertyBag pb = new ThePropertyBag.Windows.Forms.PropertyBag();
-			pb.GetValue += new ThePropertyBag.Windows.Forms.PropertySpecEventHandler(this.bag1_GetValue);
-			pb.SetValue += new ThePropertyBag.Windows.Forms.PropertySpecEventHandler(this.bag1_SetValue);
+			pb.GetValue += new ThePropertyBag.Windows.Forms.PropertySpecEventHandler(this.whenPrintedBag_GetValue);
+			pb.SetValue += new ThePropertyBag.Windows.Forms.PropertySpecEventHandler(this.whenPrintedBag_SetValue);
 
 			for(int i=0;i < whenPrintedFields.Length;i++)
 			{
@@ -1247,7 +1246,7 @@ namespace Briverix.XML.Generator
 			return pb;
 		}
 
-		private void bag1_GetValue(object sender, ThePropertyBag.Windows.Forms.PropertySpecEventArgs e)
+		private void whenPrintedBag_GetValue(object sender, ThePropertyBag.Windows.Forms.PropertySpecEventArgs e)
 		{
 			// Values are matched by field name.
 			for(int i=0;i < whenPrintedFields.Length;i++)
@@ -1259,7 +1258,7 @@ namespace Briverix.XML.Generator
 			}
 		}
 
-		private void bag1_SetValue(object sender, ThePropertyBag.Windows.Forms.PropertySpecEventArgs e)
+		private void whenPrintedBag_SetValue(object sender, ThePropertyBag.Windows.Forms.PropertySpecEventArgs e)
 		{
 			for(int i=0;i < whenPrintedFields.Length;i++)
 			{
@@ -1299,9 +1298,7 @@ namespace Briverix.XML.Generator
 		{
 			try
 			{
-				System.UInt16 TestNumber = 0;
-
-				TestNumber = System.Convert.ToUInt16(textBoxToCheck.Text);
+				System.UInt16 TestNumber = System.Convert.ToUInt16(textBoxToCheck.Text);
 				// Zero parses without error, so it is thrown as the same format message and
 				// reaches the same message box as non-numeric input.
 				if(TestNumber == 0)
