@@ -139,7 +139,6 @@ namespace Briverix.Easylabel.Language
 		{
 			BinaryReader br = null;
 			string sLCID=null;
-			char[] fehler=new char[4];
 			int nReturn;
 
 			try 
@@ -150,10 +149,10 @@ namespace Briverix.Easylabel.Language
 				// Every second char from offset 3 is taken as a hex digit, four in all, giving the
 				// LCID.
 				br.BaseStream.Position=3;
-				fehler=br.ReadChars( 8 );
+				char[] lcidChars=br.ReadChars( 8 );
 				for(int i=1;i<8;i+=2)
 				{
-					sLCID+=fehler[i].ToString();
+					sLCID+=lcidChars[i].ToString();
 				}
 				nReturn = Convert.ToInt32(sLCID,16);
 
@@ -207,10 +206,8 @@ namespace Briverix.Easylabel.Language
 				}
 
 				/* ausgeben der Versions-Daten */
-				char[] ausgabe;
 				int laenge = (int) (br.BaseStream.Length - i - 6);
-				ausgabe = new char[laenge];
-				ausgabe = br.ReadChars(laenge);
+				char[] ausgabe = br.ReadChars(laenge);
 				
 				// Odd positions only are kept, dropping the interleaved bytes.
 				for(int j=1;j<laenge;j+=2)
@@ -243,18 +240,15 @@ namespace Briverix.Easylabel.Language
 		private int checkLanguage(string langFile)
 		{
 			int nResult;
-			string sFile;
 			try 
 			{
-				sFile = langFile; 
-
 				/* check version of the langfiles to avoid trouble with older ones */
-				if(getLanguageFileVersion(sFile) != VERSIONSTRING)
+				if(getLanguageFileVersion(langFile) != VERSIONSTRING)
 				{
 					return UInt16.MaxValue;
 				}
 
-				nResult = getLanguageID(sFile);
+				nResult = getLanguageID(langFile);
 			}
 			catch (Exception ex)
 			{

@@ -93,8 +93,8 @@ namespace Briverix.Easylabel.Language
                 {
                     // Each message is a run of UTF-16 code units ended by a zero unit, so an empty
                     // message is a lone zero and still takes one slot.
-                    int num = reader.ReadUInt16();
-                    if (num == 0)
+                    int codeUnit = reader.ReadUInt16();
+                    if (codeUnit == 0)
                     {
                         this.Messages.Add(builder.ToString());
                         // Reading stops once 0x168F (5775) messages are stored, matching the list's
@@ -108,7 +108,7 @@ namespace Briverix.Easylabel.Language
                     }
                     else
                     {
-                        builder.Append((char)num);
+                        builder.Append((char)codeUnit);
                     }
                 }
             }
