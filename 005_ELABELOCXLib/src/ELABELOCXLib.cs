@@ -26,21 +26,21 @@ namespace ELABELOCXLib
         {
         }
 
-        public void JobEvent(short a, short b, string c)
+        public void JobEvent(short JobNumber, short EventID, string EventDesc)
         {
             // A null check is required here because a helper built for the other event never sets
             // this delegate.
             if (this.m_JobEventDelegate != null)
             {
-                this.m_JobEventDelegate(a, b, c);
+                this.m_JobEventDelegate(JobNumber, EventID, EventDesc);
             }
         }
 
-        public void JobRemainCount(short a, int b)
+        public void JobRemainCount(short JobNumber, int RemainCount)
         {
             if (this.m_JobRemainCountDelegate != null)
             {
-                this.m_JobRemainCountDelegate(a, b);
+                this.m_JobRemainCountDelegate(JobNumber, RemainCount);
             }
         }
     }
@@ -68,7 +68,7 @@ namespace ELABELOCXLib
             // FindConnectionPoint on the ComTypes interface throws on a failing HRESULT. If the
             // weak target has been collected, the cast yields null and this call throws
             // NullReferenceException.
-            this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) point;
+            this.m_ConnectionPoint = point;
             // One list holds the helpers of both events. A release check on its count therefore
             // sees subscriptions to JobEvent and JobRemainCount together.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -264,7 +264,7 @@ namespace ELABELOCXLib
             System.Runtime.InteropServices.ComTypes.IConnectionPoint point;
             Guid guid = new Guid(new byte[] { 0xde, 210, 0xc4, 0x60, 0x2a, 0x8e, 0xc7, 0x4f, 0x85, 120, 0x3e, 50, 0xe3, 0x4c, 0xf4, 0x6c });
             ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) this.m_wkConnectionPointContainer.Target).FindConnectionPoint(ref guid, out point);
-            this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) point;
+            this.m_ConnectionPoint = point;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
@@ -303,7 +303,7 @@ namespace ELABELOCXLib
             System.Runtime.InteropServices.ComTypes.IConnectionPoint point;
             Guid guid = new Guid(new byte[] { 0xd7, 0xe0, 0xb1, 0x90, 0x65, 0x4f, 0x7b, 0x44, 0x9f, 14, 7, 0xd5, 0x7d, 0xf2, 9, 0x23 });
             ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer) this.m_wkConnectionPointContainer.Target).FindConnectionPoint(ref guid, out point);
-            this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint) point;
+            this.m_ConnectionPoint = point;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
