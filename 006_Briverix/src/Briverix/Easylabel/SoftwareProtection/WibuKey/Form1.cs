@@ -121,7 +121,6 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
                 }
                 else if (license.cmkey == -2)
                 {
-                    frmDriver = new Form_DownloadDriver();
                     frmDriver.runTimeFile = "CodeMeterRuntime.exe";
                     frmDriver.ShowDialog();
                 }
@@ -169,8 +168,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             }
 
             DataSet dsKeys = new DataSet();
-            int highkey_nntwrk = readKeyXML(dsKeys);
-            if (highkey_nntwrk == 0)
+            int newestKeyId = readKeyXML(dsKeys);
+            if (newestKeyId == 0)
             {
                 return;
             }
@@ -178,10 +177,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             UpdateSupportedVersions(dsKeys);
 
             // Get largest version for this product
-            DataRow[] foundRows;
-            foundRows = dsKeys.Tables[0].Select("keyid = " + highkey_nntwrk);
+            DataRow[] foundRows = dsKeys.Tables[0].Select("keyid = " + newestKeyId);
             String largestVersion = foundRows[0][1].ToString();
-            String largestEDate = foundRows[0][2].ToString();
             char[] delimiter = new char[] { '.' };
             String[] large_version = largestVersion.Split(delimiter);
             Int16 large_major_version_num = Convert.ToInt16(large_version[3]);
@@ -190,8 +187,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             Int16 local_major_version_num = Convert.ToInt16(local_version[3]);
 
             int keyToCompare;
-            if ((license.highkey / 10) * 10 >= highkey_nntwrk)
-                keyToCompare = highkey_nntwrk;
+            if ((license.highkey / 10) * 10 >= newestKeyId)
+                keyToCompare = newestKeyId;
             else
                 keyToCompare = ((license.highkey / 10) * 10) + 10;
 
@@ -201,7 +198,6 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             if (foundRows.Length != 0)
             {
                 free_show_str = foundRows[0][1].ToString();
-                String free_edate_str = foundRows[0][2].ToString();
             }
             else
             {
@@ -218,7 +214,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
                 }
                 AddInstruction(WibuKeyID_Strings.super_reseller_lic);
             }
-            else if (license.highkey / 10 * 10 == highkey_nntwrk)
+            else if (license.highkey / 10 * 10 == newestKeyId)
             {
                 if (local_major_version_num >= large_major_version_num)
                 {
@@ -249,7 +245,6 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
         public static String readEASYLABELVersionFromRegistry()
         {
             RegistryKey localMachineReg = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Installer\\UserData\\S-1-5-18\\Products");
-            String[] localMachineSubAppKey = localMachineReg?.GetSubKeyNames();
 
             String regValue = "";
             bool boolurlinfoabout;
@@ -257,37 +252,37 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             bool booldisplayversion;
 
             if (localMachineReg != null)
-                foreach (String aplkey in localMachineReg.GetSubKeyNames())
+                foreach (String productKeyName in localMachineReg.GetSubKeyNames())
                 {
                     booldisplayname = false;
                     boolurlinfoabout = false;
                     booldisplayversion = false;
 
-                    using (RegistryKey prodkey = localMachineReg.OpenSubKey(aplkey))
+                    using (RegistryKey prodkey = localMachineReg.OpenSubKey(productKeyName))
                     {
-                        RegistryKey apkkey = prodkey.OpenSubKey("installProperties");
+                        RegistryKey propertiesKey = prodkey.OpenSubKey("installProperties");
 
-                        if (apkkey != null)
+                        if (propertiesKey != null)
                         {
-                            foreach (String name in apkkey.GetValueNames())
+                            foreach (String name in propertiesKey.GetValueNames())
                             {
                                 if (name.Equals("URLInfoAbout"))
                                 {
-                                    if (!apkkey.GetValue(name).ToString().EndsWith("www.vendor.example"))
+                                    if (!propertiesKey.GetValue(name).ToString().EndsWith("www.vendor.example"))
                                         break;
                                     else
                                         boolurlinfoabout = true;
                                 }
                                 else if (name.Equals("DisplayName"))
                                 {
-                                    if (!apkkey.GetValue(name).ToString().StartsWith("EASYLABEL "))
+                                    if (!propertiesKey.GetValue(name).ToString().StartsWith("EASYLABEL "))
                                         break;
                                     else
                                         booldisplayname = true;
                                 }
                                 else if (name.Equals("DisplayVersion"))
                                 {
-                                    regValue = apkkey.GetValue(name).ToString();
+                                    regValue = propertiesKey.GetValue(name).ToString();
                                     booldisplayversion = true;
                                 }
                             }
@@ -368,17 +363,17 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
         public int readKeyXML(DataSet ds)
         {
             ds.ReadXml(new StringReader(licenseXml));
-            String[] aslist = new String[ds.Tables[0].Columns.Count];
+            String[] lastRowValues = new String[ds.Tables[0].Columns.Count];
 
             foreach (DataRow row in ds.Tables[0].Rows)
             {
                 foreach (DataColumn col in ds.Tables[0].Columns)
                 {
-                    aslist[col.Ordinal] = row[col.Ordinal].ToString();
+                    lastRowValues[col.Ordinal] = row[col.Ordinal].ToString();
                 }
             }
 
-            return Convert.ToInt16(aslist[0]);
+            return Convert.ToInt16(lastRowValues[0]);
         }
 
         private void button_RTC_Click(object sender, EventArgs e)
