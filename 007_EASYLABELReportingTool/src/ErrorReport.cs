@@ -362,16 +362,15 @@ namespace EASYLABELReportingTool
         orderby dump.LastWriteTime descending // Newest
         select new { file = dump, age };
 
-      // Groups by the text before the first '.', so each executable contributes at most one dump;
-      // the count is not limited to three.
-      var topThreeExes =
+      // Groups by the text before the first '.', so each executable contributes at most one dump.
+      var newestDumpPerExe =
         from pair in topExeDumps
         let exeName = pair.file.Name.Split(nameDelim, 2)[0] // Exe name: 'easyprintmanager' in 'easyprintmanager.exe.XXX.dmp'
         group pair by exeName into nameGroup
         select nameGroup.First().file;
 
       // Copy our files over
-      foreach (var fileInfo in topThreeExes)
+      foreach (var fileInfo in newestDumpPerExe)
       {
         string destFile = Path.Combine(outDir, fileInfo.Name);
         fileInfo.CopyTo(destFile, true);
@@ -385,7 +384,7 @@ namespace EASYLABELReportingTool
 
       using (TextWriter writer = File.CreateText(Path.Combine(folder, "running_processes.txt")))
       {
-        writer.WriteLine("{0,7} {1,8} {2,8} {3,8} {4,9} {5,6} {6}", "Handles", "PM(K)", "WS(K)", "VM(K)", "CPU(s)", "Id", "ProcessName");
+        writer.WriteLine(procAttrFmt, "Handles", "PM(K)", "WS(K)", "VM(K)", "CPU(s)", "Id", "ProcessName");
 
         var procs = Process.GetProcesses();
         foreach (Process proc in procs)

@@ -203,7 +203,7 @@ namespace EASYLABELReportingTool
 			this.Name = "FormDumpProcess";
 			this.Text = "Create MiniDump";
 			this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormDumpProcess_FormClosed);
-			this.Load += new System.EventHandler(this.FormMiniDump_Load);
+			this.Load += new System.EventHandler(this.FormDumpProcess_Load);
 			((System.ComponentModel.ISupportInitialize)(this.dataGridViewProcesses)).EndInit();
 			this.groupBoxProcess.ResumeLayout(false);
 			this.groupBoxProcess.PerformLayout();

@@ -56,7 +56,7 @@ namespace EASYLABELReportingTool
 			}
 		}
 
-		private void FormMiniDump_Load(object sender, EventArgs e)
+		private void FormDumpProcess_Load(object sender, EventArgs e)
 		{
 			RefreshProcessList();
 		}
