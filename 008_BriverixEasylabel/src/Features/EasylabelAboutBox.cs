@@ -34,9 +34,7 @@ namespace Briverix.Easylabel.Features
 				}
 			}
 
-            Icon icon = new Icon(assembly.GetManifestResourceStream(resourceName));
-
-			return(icon);
+            return new Icon(assembly.GetManifestResourceStream(resourceName));
 		}
     }
 
@@ -233,7 +231,7 @@ namespace Briverix.Easylabel.Features
 			theProgramType = TheProgramType;
 
             SplashScreen splashScreen = new SplashScreen();
-            this.programPictureBox.Image = (System.Drawing.Image)splashScreen.GetSplashScreen(TheProgramType, VersionLabel, XMLPrinterCount, NetPrintServerPrinterCount);
+            this.programPictureBox.Image = splashScreen.GetSplashScreen(TheProgramType, VersionLabel, XMLPrinterCount, NetPrintServerPrinterCount);
             
             // Replaces the icon loaded by InitializeComponent.
             this.Icon = ProgramIcon.GetProgramIcon(TheProgramType);
@@ -385,7 +383,7 @@ namespace Briverix.Easylabel.Features
 
         void SetTitleBar()
         {
-            this.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.clmi_about) + " " + MSGStrings.GetTranslation(MessageStrings.MessageID.access_program_cmp) + " " + (String)(new Briverix.Easylabel.CSharpLibrary.ProgramTypeConverter(theProgramType, MSGStrings).ToString());
+            this.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.clmi_about) + " " + MSGStrings.GetTranslation(MessageStrings.MessageID.access_program_cmp) + " " + new Briverix.Easylabel.CSharpLibrary.ProgramTypeConverter(theProgramType, MSGStrings).ToString();
         }
 
         /// <summary>
