@@ -28,12 +28,12 @@ namespace EasySelfExtract {
 
             // Loop through uninstall keys
             foreach ( var sub in regKey.GetSubKeyNames() ) {
-                RegistryKey unistallkeys = regKey.OpenSubKey( sub );
+                RegistryKey entryKey = regKey.OpenSubKey( sub );
 
                 // if RegistryKey is NOT null
-                if ( unistallkeys != null ) {
-                    string displayName = unistallkeys.GetValue( "DisplayName" ) as string;
-                    string uninstallstring = unistallkeys.GetValue( "UninstallString" ) as string;
+                if ( entryKey != null ) {
+                    string displayName = entryKey.GetValue( "DisplayName" ) as string;
+                    string uninstallstring = entryKey.GetValue( "UninstallString" ) as string;
 
                     // Names ending in (32-bit) or (64-bit) and the Net Print Server product are
                     // never removed here.
@@ -68,7 +68,7 @@ namespace EasySelfExtract {
                             commandwindow.WaitForExit();
                         }
                     }
-                    unistallkeys.Close();
+                    entryKey.Close();
                 }
             }
             regKey.Close();
@@ -79,22 +79,22 @@ namespace EasySelfExtract {
         /// if it uninstalls through msiexec with a product code.
         /// </summary>
         private static void CheckUninstallSubkey( RegistryKey regKey, List<RegAccessDbEngine> regList, int bits ) {
-            RegistryKey regKey0 = regKey.OpenSubKey( @"Software\Microsoft\Windows\CurrentVersion\uninstall" );
-            if ( regKey0 == null ) {
+            RegistryKey uninstallKey = regKey.OpenSubKey( @"Software\Microsoft\Windows\CurrentVersion\uninstall" );
+            if ( uninstallKey == null ) {
                 return;
             }
 
             // Loop through uninstall keys
-            foreach ( var regArg in regKey0.GetSubKeyNames() ) {
-                RegistryKey unistallkeys = regKey0.OpenSubKey( regArg );
+            foreach ( var subKeyName in uninstallKey.GetSubKeyNames() ) {
+                RegistryKey entryKey = uninstallKey.OpenSubKey( subKeyName );
 
                 // if RegistryKey is NOT null
-                if ( unistallkeys != null ) {
-                    string displayName = unistallkeys.GetValue( "DisplayName" ) as string;
+                if ( entryKey != null ) {
+                    string displayName = entryKey.GetValue( "DisplayName" ) as string;
                     // A missing version is stored as an empty string.
-                    string displayVersion = unistallkeys.GetValue( "DisplayVersion" ) as string ?? "";
+                    string displayVersion = entryKey.GetValue( "DisplayVersion" ) as string ?? "";
                     if ( displayName != null && displayName.StartsWith( "Microsoft Access database engine", StringComparison.OrdinalIgnoreCase ) ) {
-                        string uninstallstring = unistallkeys.GetValue( "UninstallString" ) as string;
+                        string uninstallstring = entryKey.GetValue( "UninstallString" ) as string;
                         if ( uninstallstring != null && uninstallstring.StartsWith( "msiexec", StringComparison.OrdinalIgnoreCase ) && uninstallstring.IndexOf( '{' ) != -1 ) {
                             int i = uninstallstring.IndexOf( '{' );
                             string uninstallstr = uninstallstring.Substring( i );
@@ -106,10 +106,10 @@ namespace EasySelfExtract {
                             regList.Add( regDb );
                         }
                     }
-                    unistallkeys.Close();
+                    entryKey.Close();
                 }
             }
-            regKey0.Close();
+            uninstallKey.Close();
         }
 
         /// <summary>
@@ -273,7 +273,7 @@ namespace EasySelfExtract {
                 // Install work runs off the UI thread so the splash keeps painting.
                 // Closing the splash in finally ends the loop even if a step throws, and the
                 // await below rethrows it.
-                var cleanupTask = Task.Run(() => {
+                var installTask = Task.Run(() => {
                     try {
                         ExtractAndInstall(extractor, args);
                     } finally {
@@ -284,7 +284,7 @@ namespace EasySelfExtract {
                 // Blocks until the splash closes. The extractor stays open until the worker has
                 // finished.
                 Application.Run(splashForm);
-                await cleanupTask;
+                await installTask;
             }
         }
     }

@@ -5,7 +5,7 @@ namespace EasySelfExtract {
         public static UIStrings Create(CultureInfo culture) {
             // Tries the full name like "fr-FR", then the two-letter language like "fr", then
             // English, so "fr-CA" gets French.
-            return Create(culture.Name) ?? Create(culture.TwoLetterISOLanguageName) ?? (UIStrings)new EnglishStrings();
+            return Create(culture.Name) ?? Create(culture.TwoLetterISOLanguageName) ?? new EnglishStrings();
         }
 
         public static UIStrings Create() {
