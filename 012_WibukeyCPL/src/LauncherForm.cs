@@ -76,10 +76,10 @@ namespace WibukeyCPL
                 fileName = "wibuke64.cpl";
             }
 
-            string fullPth = Path.Combine(programFilesFolder, @"WibuKey\Bin\", fileName);
+            string fullPath = Path.Combine(programFilesFolder, @"WibuKey\Bin\", fileName);
             // On .NET Framework, Process.Start uses shell execute by default, so the .cpl opens
             // through its file association.
-            Process.Start(fullPth);
+            Process.Start(fullPath);
 
             Application.Exit();
         }
@@ -121,13 +121,10 @@ namespace WibukeyCPL
             WKXTSTATUS wkxtStatus = new WKXTSTATUS();
             wkxtStatus.mcbStructSize = Marshal.SizeOf(wkxtStatus);
             
-            IntPtr wkxrmtContextPtr = new IntPtr();
-            IntPtr wkxtStatusPtr = new IntPtr();
-
-            wkxrmtContextPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wkxrmtContext));
+            IntPtr wkxrmtContextPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wkxrmtContext));
             Marshal.StructureToPtr(wkxrmtContext, wkxrmtContextPtr, false);
 
-            wkxtStatusPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wkxtStatus));
+            IntPtr wkxtStatusPtr = Marshal.AllocHGlobal(Marshal.SizeOf(wkxtStatus));
             Marshal.StructureToPtr(wkxtStatus, wkxtStatusPtr, false);
             // The native call works on the unmanaged copies, not on the managed structs.
             int created = wk.DllCaller.GetRemoteContext2(wkxrmtContextPtr, wkxtStatusPtr);
@@ -188,11 +185,11 @@ namespace WibukeyCPL
                         serverHosts = wk.WkbEnumServers(wkbEnumFlags);
 
                         // We need to setup up serverHosts array
-                        string[] tmp2 = serverHosts;
+                        string[] enumeratedHosts = serverHosts;
                         // For example, two enumerated servers give three entries, and the last one
                         // stays null.
                         serverHosts = new string[serverHosts.Length + 1];
-                        tmp2.CopyTo(serverHosts, 0);
+                        enumeratedHosts.CopyTo(serverHosts, 0);
 
                         break;
                 }
