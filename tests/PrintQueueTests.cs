@@ -240,7 +240,7 @@ public class PrintQueueTests : IDisposable
     [Fact]
     public void PrinterStatusShowsFunctionsAndFreshStatus()
     {
-        Click("toolStriptn_PrtrStatus");
+        Click("toolStripBtn_PrtrStatus");
         var status = Ui.WaitForForm(f => f is prtrStatusForm, program);
         var list = Ui.Find<ListView>(status, "StatusView");
         Func<string[]> rows = () => Ui.On(status, () => list.Items.Cast<ListViewItem>().Select(i => i.Text + i.SubItems[1].Text).ToArray());

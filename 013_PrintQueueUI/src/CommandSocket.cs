@@ -42,10 +42,10 @@ namespace printQueueUI
         }
 
         /// <summary>
-        /// Port 49501 is used whenever no port is given.
+        /// The queue operation port is used whenever no port is given.
         /// </summary>
         public CommandSocket(string IPAddr)
-            : this(IPAddr, 49501)
+            : this(IPAddr, (int)PORT.QueueOperation)
         {
         }
 
@@ -55,7 +55,7 @@ namespace printQueueUI
         }
 
         public CommandSocket()
-            : this(ServerIPAddress.m_DefaultIPAddr, 49501)
+            : this(ServerIPAddress.m_DefaultIPAddr, (int)PORT.QueueOperation)
         {
         }
 
@@ -77,9 +77,8 @@ namespace printQueueUI
 
                 this.m_commandSocket.Connect(serverAddress);
             }
-            catch (SocketException e)
+            catch (SocketException)
             {
-                System.Type excepType = e.GetType();
                 this.m_commandSocket.Close();
 
                 return false;

@@ -78,13 +78,13 @@ namespace printQueueUI
 
             m_jobPara = jobPara;
 
-            setControltLanguage();
+            setControlLanguage();
             setControlTooltip();
             setPrinterOptionList(printerList);
             initControl();
         }
 
-        private void setControltLanguage()
+        private void setControlLanguage()
         {
             label_AlternatePrt1.Text = StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_ALTERNATE_PRT);
             label_AlternatePrt2.Text = StartUp.MSGStrings.GetTranslation(MessageStrings.MessageID.MSG_ALTERNATE_PRT);
@@ -128,19 +128,19 @@ namespace printQueueUI
             int printerNum = 1;
             string primarySelection = "NONE";
 
-            foreach (PrinterInfo tmpPrinte in printerList)
+            foreach (PrinterInfo printer in printerList)
             {
                 // Printers whose first fileout byte is 1 are never listed. Otherwise a printer is
                 // kept in two cases. The first is a 'B' driver when the family state is not 'P'.
                 // The second is a driver byte equal to the family state, when the model matches or
                 // the driver byte is 'P'.
-                if (tmpPrinte.fileout[0] != 1 &&
-                    ((m_jobPara.m_configedPrtFamily.m_State != PT_INACTIVE && tmpPrinte.driver[0] == DRV_LINUX) ||
-                    (m_jobPara.m_configedPrtFamily.m_State == tmpPrinte.driver[0] && 
-                    (tmpPrinte.modelCode[0] == m_jobPara.m_configedPrtModel.m_State || tmpPrinte.driver[0] == PT_INACTIVE))))
+                if (printer.fileout[0] != 1 &&
+                    ((m_jobPara.m_configedPrtFamily.m_State != PT_INACTIVE && printer.driver[0] == DRV_LINUX) ||
+                    (m_jobPara.m_configedPrtFamily.m_State == printer.driver[0] && 
+                    (printer.modelCode[0] == m_jobPara.m_configedPrtModel.m_State || printer.driver[0] == PT_INACTIVE))))
                 {
                     // The name bytes are decoded as UTF-16.
-                    string printerOption = printerNum + "-" + System.Text.Encoding.Unicode.GetString(tmpPrinte.name);
+                    string printerOption = printerNum + "-" + System.Text.Encoding.Unicode.GetString(printer.name);
                     m_printerOptionList.Add(printerOption);
                     this.comboBox_Printer.Items.Add(printerOption);
                     // A stored primary printer number only selects an option if that printer
@@ -154,14 +154,13 @@ namespace printQueueUI
                 printerNum++;
             }
 
-            string printToFileOption = m_printToFileOption;
-            this.comboBox_Printer.Items.Add(printToFileOption);
-            m_printerOptionList.Add(printToFileOption);
+            this.comboBox_Printer.Items.Add(m_printToFileOption);
+            m_printerOptionList.Add(m_printToFileOption);
             // "NONE" stays only if no listed printer matched. A primary printer that is missing or
             // filtered out falls back to print-to-file.
             if (primarySelection == "NONE")
             {                
-                primarySelection = printToFileOption;
+                primarySelection = m_printToFileOption;
                 this.textBox_OutPutFile.Enabled = true;
             }
             // This raises SelectedIndexChanged, so the printer handler runs here, before
@@ -228,7 +227,7 @@ namespace printQueueUI
 
             // The second list excludes the first alternate, so it must be built after that
             // selection is restored.
-            buildAlternativePrint2List();
+            buildAlternatePrint2List();
             foreach (string tmpOption in this.comboBox_AlternatePrt2.Items)
             {
                 if (getPrinterIndex(tmpOption) == m_jobPara.m_alternateprinter2.m_State)
@@ -286,7 +285,7 @@ namespace printQueueUI
             this.comboBox_AlternatePrt1.SelectedItem = m_nonePrinterOption;
         }
 
-        private void buildAlternativePrint2List()
+        private void buildAlternatePrint2List()
         {
             this.comboBox_AlternatePrt2.Items.Clear();
 
@@ -336,7 +335,7 @@ namespace printQueueUI
                     if (!this.comboBox_AlternatePrt2.Enabled)
                         this.comboBox_AlternatePrt2.SelectedItem = m_nonePrinterOption;
                     this.comboBox_AlternatePrt2.Enabled = true;
-                    buildAlternativePrint2List();
+                    buildAlternatePrint2List();
                     if (this.comboBox_AlternatePrt2.SelectedItem == this.comboBox_Printer.SelectedItem)
                         this.comboBox_AlternatePrt2.SelectedItem = m_nonePrinterOption;
                 }
@@ -353,7 +352,7 @@ namespace printQueueUI
                 if (!this.comboBox_AlternatePrt2.Enabled)
                     this.comboBox_AlternatePrt2.SelectedItem = m_nonePrinterOption;
                 this.comboBox_AlternatePrt2.Enabled = true;
-                buildAlternativePrint2List();
+                buildAlternatePrint2List();
                 if (this.comboBox_AlternatePrt2.SelectedItem == this.comboBox_Printer.SelectedItem || this.comboBox_AlternatePrt2.SelectedItem == this.comboBox_AlternatePrt1.SelectedItem)
                     this.comboBox_AlternatePrt2.SelectedItem = m_nonePrinterOption;
             }

@@ -41,14 +41,14 @@ namespace printQueueUI
                  select p);
 
             // Only need to worry about the oldest one...
-            Process newest = others.First();
+            Process oldest = others.First();
 
-            if (newest.Id != current.Id)
+            if (oldest.Id != current.Id)
             {
                 //pop the other version of the program to the foreground
-                SetForegroundWindow(newest.MainWindowHandle);
+                SetForegroundWindow(oldest.MainWindowHandle);
                 // 9 is the Win32 SW_RESTORE command, which restores a minimized window.
-                ShowWindow(newest.MainWindowHandle, 9);
+                ShowWindow(oldest.MainWindowHandle, 9);
                 return true;
             }
 

@@ -36,9 +36,8 @@ namespace printQueueUI
         private int mNumOfFun;
         private string mPrtrName;
         private string mPrtrModel;
-        private string mPrtSataus;
+        private string mPrtStatus;
         private int mPrtrIndex; // the index of printer in printerlist
-        private int mCommand;
         const int mQUEUEREFRESH = 1600; // ms
 
         const int PE_CMD_GETPRINTERFUNCTIONS = 17;
@@ -128,7 +127,7 @@ namespace printQueueUI
                 this.mPrtrName = prtrName;
             if( prtrModel != null)
                 this.mPrtrModel = prtrModel;
-            this.mPrtSataus = "";
+            this.mPrtStatus = "";
             if (prtrIndex >= 0)
                 this.mPrtrIndex = prtrIndex;
             
@@ -208,9 +207,9 @@ namespace printQueueUI
             if (!commandSocket.Create_commandSocket())
                 return;
 
-            commandSocket.SendCommandToServer((int)PE_CMD_GETPRINTERFUNCTIONS);
+            commandSocket.SendCommandToServer(PE_CMD_GETPRINTERFUNCTIONS);
             commandSocket.SendCommandToServer(mPrtrIndex);
-            if ((int)commandSocket.ReceiveResponse() == PE_CMD_FUNCTIONLIST)
+            if (commandSocket.ReceiveResponse() == PE_CMD_FUNCTIONLIST)
             {
                 if ((recvLength = commandSocket.ReceiveResponse()) != 0)
                 {
@@ -223,10 +222,10 @@ namespace printQueueUI
                         Button tmpButton = new Button();
                         tmpButton.Size = funSize;
                         // Names matter: listViewControlHeight finds buttons by "FunButton" in the
-                        // name, and enbleFunButton skips names containing "Quit".
+                        // name, and enableFunButton skips names containing "Quit".
                         tmpButton.Name = "FunButtonQuit";
                         tmpButton.Text = StartUp.MSGStrings.GetTranslation(this.functionText[0]);
-                        tmpButton.Tag = (int)0;
+                        tmpButton.Tag = 0;
                         tmpButton.TabIndex = 0;
                         tmpButton.Click += new System.EventHandler(this.funQuit_click);
                         flowLayoutPanel1.Controls.Add(tmpButton);
@@ -361,7 +360,7 @@ namespace printQueueUI
         }
 
       
-        private void enbleFunButton(bool enable)
+        private void enableFunButton(bool enable)
         {
             foreach (Control c in this.flowLayoutPanel1.Controls)
             {
@@ -413,8 +412,7 @@ namespace printQueueUI
         private void funButton_click(object sender, System.EventArgs e)
         {
             int i = (int)((Button)sender).Tag;
-            this.mCommand = Convert.ToInt32(this.prtrFunctionList[i]);
-            int command = this.mCommand;
+            int command = this.prtrFunctionList[i];
             Thread sendCommandThread = new Thread(() => this.sendFunctionCommand(command));
             sendCommandThread.Start();
         }
@@ -455,9 +453,9 @@ namespace printQueueUI
             string strStatus = (string)e.UserState;
             if (strStatus == string.Empty)
                 return;
-            if (this.mPrtSataus != strStatus)
+            if (this.mPrtStatus != strStatus)
             {
-                this.mPrtSataus = strStatus;
+                this.mPrtStatus = strStatus;
                 this.deleteStatusFromListView();
                 string[] arrStatus = strStatus.Split('\n');
                 int index;
@@ -504,7 +502,7 @@ namespace printQueueUI
                 try
                 {
                     // send my printer index to queue server to get the printer status
-                    byte[] sendBuffer = BitConverter.GetBytes((IPAddress.HostToNetworkOrder((int)this.mPrtrIndex)));
+                    byte[] sendBuffer = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(this.mPrtrIndex));
                     recvSocket.Send(sendBuffer, 4, 0);
                     // A connection closed inside a 4-byte header ends the worker without a message,
                     // unlike a SocketException.

@@ -99,7 +99,7 @@ namespace printQueueUI
 		private ToolStripButton toolStripBtn_Freeze;
 		private ToolStripButton toolStripBtn_unFreeze;
 		private ToolStripSeparator toolStripSeparator2;
-		private ToolStripButton toolStriptn_PrtrStatus;
+		private ToolStripButton toolStripBtn_PrtrStatus;
 		private ToolStripButton toolStripBtn_canAll;
 		private ToolStripButton toolStripBtn_FZAll;
 		private ToolStripButton toolStripBtn_UnFZAll;
@@ -157,7 +157,6 @@ namespace printQueueUI
 			/// </summary>
 		public static byte [] HostIntOrderByteToNetworkIntOrderByte( byte [] data )
 		{ 
-			byte [] data2 = new byte[4];
 			if(data.GetLength(0) !=4){
 				return null;
 			}
@@ -169,7 +168,6 @@ namespace printQueueUI
 
 		public static byte [] NetworkOrderIntByteToHostIntOrderByte( byte [] data )
 		{ 
-			byte [] data2 = new byte[4];
 			if(data.GetLength(0) !=4){
 				return null;
 			}
@@ -222,7 +220,7 @@ namespace printQueueUI
 			toolStripBtn_MVUP.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueMoveUp);
 			toolStripBtn_Freeze.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueFreezeMenu);
 			toolStripBtn_unFreeze.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueUnFreezeMenu); 
-			toolStriptn_PrtrStatus.Text = "Printer Status";
+			toolStripBtn_PrtrStatus.Text = "Printer Status";
 			toolStripBtn_canAll.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueCancelAllMenu);
 			toolStripBtn_FZAll.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueFreezeAllMenu);
 			toolStripBtn_UnFZAll.Text = MSGStrings.GetTranslation(MessageStrings.MessageID.queueUnFreezeAllMenu)	;
@@ -315,7 +313,7 @@ namespace printQueueUI
 					backgroundWorker_Listern.CancelAsync();
 			}
 
-			disableSatausUpdate();
+			disableStatusUpdate();
 
 			// A listening socket is never Connected; closing it also ends the accept loop.
 			if(m_serverSocket != null)
@@ -334,7 +332,7 @@ namespace printQueueUI
 		#endregion
 		private void InsertJobToListview(JobInfo job, int index)
 		{
-			ListViewItem item,result;
+			ListViewItem item;
 			try
 			{
 				item = new ListViewItem(BitConverter.ToInt32(job.m_jobnumber,0).ToString());
@@ -346,11 +344,11 @@ namespace printQueueUI
 				item.SubItems.Add(BitConverter.ToInt32(job.m_formatsleft, 0).ToString());
 				if(index==-1)
 				{
-					result = listView1.Items.Add(item);
+					listView1.Items.Add(item);
 				}
 				else
 				{
-					result = listView1.Items.Insert(index, item);	
+					listView1.Items.Insert(index, item);
 				}
 				SetListviewItemTag(item, job);
 			}
@@ -795,7 +793,7 @@ namespace printQueueUI
 			statusform.ShowDialog();
 		}
 
-		private void toolStriptn_PrtrStatus_Click(object sender, EventArgs e)
+		private void toolStripBtn_PrtrStatus_Click(object sender, EventArgs e)
 		{
 			printerStatusToolStripMenuItem_Click(sender, e);
 		}
@@ -986,7 +984,7 @@ namespace printQueueUI
 			this.toolStripBtn_Freeze = new System.Windows.Forms.ToolStripButton();
 			this.toolStripBtn_unFreeze = new System.Windows.Forms.ToolStripButton();
 			this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-			this.toolStriptn_PrtrStatus = new System.Windows.Forms.ToolStripButton();
+			this.toolStripBtn_PrtrStatus = new System.Windows.Forms.ToolStripButton();
 			this.toolStripBtn_canAll = new System.Windows.Forms.ToolStripButton();
 			this.toolStripBtn_FZAll = new System.Windows.Forms.ToolStripButton();
 			this.toolStripBtn_UnFZAll = new System.Windows.Forms.ToolStripButton();
@@ -1205,7 +1203,7 @@ namespace printQueueUI
             this.toolStripBtn_Freeze,
             this.toolStripBtn_unFreeze,
             this.toolStripSeparator2,
-            this.toolStriptn_PrtrStatus,
+            this.toolStripBtn_PrtrStatus,
             this.toolStripBtn_canAll,
             this.toolStripBtn_FZAll,
             this.toolStripBtn_UnFZAll,
@@ -1260,13 +1258,13 @@ namespace printQueueUI
 			this.toolStripBtn_unFreeze.Click += new System.EventHandler(this.toolStripBtn_unFreeze_Click);
 			this.toolStripSeparator2.Name = "toolStripSeparator2";
 			this.toolStripSeparator2.Size = new System.Drawing.Size(6, 25);
-			this.toolStriptn_PrtrStatus.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-			this.toolStriptn_PrtrStatus.Image = ((System.Drawing.Image)(resources.GetObject("toolStriptn_PrtrStatus.Image")));
-			this.toolStriptn_PrtrStatus.ImageTransparentColor = System.Drawing.Color.Magenta;
-			this.toolStriptn_PrtrStatus.Name = "toolStriptn_PrtrStatus";
-			this.toolStriptn_PrtrStatus.Size = new System.Drawing.Size(23, 22);
-			this.toolStriptn_PrtrStatus.Text = "Printer Status";
-			this.toolStriptn_PrtrStatus.Click += new System.EventHandler(this.toolStriptn_PrtrStatus_Click);
+			this.toolStripBtn_PrtrStatus.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+			this.toolStripBtn_PrtrStatus.Image = ((System.Drawing.Image)(resources.GetObject("toolStripBtn_PrtrStatus.Image")));
+			this.toolStripBtn_PrtrStatus.ImageTransparentColor = System.Drawing.Color.Magenta;
+			this.toolStripBtn_PrtrStatus.Name = "toolStripBtn_PrtrStatus";
+			this.toolStripBtn_PrtrStatus.Size = new System.Drawing.Size(23, 22);
+			this.toolStripBtn_PrtrStatus.Text = "Printer Status";
+			this.toolStripBtn_PrtrStatus.Click += new System.EventHandler(this.toolStripBtn_PrtrStatus_Click);
 			this.toolStripBtn_canAll.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
 			this.toolStripBtn_canAll.Image = ((System.Drawing.Image)(resources.GetObject("toolStripBtn_canAll.Image")));
 			this.toolStripBtn_canAll.ImageTransparentColor = System.Drawing.Color.Magenta;
@@ -1360,7 +1358,7 @@ namespace printQueueUI
 			try
 			{
 				m_serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);            
-				IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(m_IPAddress), 49503);
+				IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(m_IPAddress), (int)PORT.JobStatusUpdate);
 				m_serverSocket.Bind(ipEndPoint);
 				m_serverSocket.Listen(int.MaxValue);
 			}
@@ -1449,7 +1447,7 @@ namespace printQueueUI
 			try 
 			{
 				m_clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.IP);
-				IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(m_IPAddress), 49501);
+				IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(m_IPAddress), (int)PORT.QueueOperation);
 				m_clientSocket.Connect(ipEndPoint);
 			}
 			catch(SocketException e) 
@@ -1487,10 +1485,10 @@ namespace printQueueUI
 				return false;
 			}
 
-			byte [] dht = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(Greetings));
+			byte [] commandBytes = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(Greetings));
 			try
 			{
-				m_clientSocket.Send(dht, 4, SocketFlags.None);
+				m_clientSocket.Send(commandBytes, 4, SocketFlags.None);
 
 			}
 			catch(SocketException ee)
@@ -1512,11 +1510,11 @@ namespace printQueueUI
 				return;
 			}
 
-			byte [] dht = BitConverter.GetBytes(IPAddress.HostToNetworkOrder((Command)));
+			byte [] commandBytes = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(Command));
 
 			try
 			{
-				mySocket.Send(dht, 4, SocketFlags.None);
+				mySocket.Send(commandBytes, 4, SocketFlags.None);
 
 			}
 			catch
@@ -1552,10 +1550,10 @@ namespace printQueueUI
 
 			if(Create_ClientSocket() == false)	return;
 
-			byte [] dht = BitConverter.GetBytes(IPAddress.HostToNetworkOrder((PE_COMMAND_GETPRINTERLIST)));
+			byte [] commandBytes = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(PE_COMMAND_GETPRINTERLIST));
 			try
 			{
-				m_clientSocket.Send(dht, 4, SocketFlags.None);
+				m_clientSocket.Send(commandBytes, 4, SocketFlags.None);
 				m_clientSocket.ReceiveAll(cmdBuff);
 				if(IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0)) != PE_COMMAND_PRINTERLIST )
 				{
@@ -1615,10 +1613,10 @@ namespace printQueueUI
 
 			if(Create_ClientSocket() == false)	return;
 
-			byte [] dht = BitConverter.GetBytes(IPAddress.HostToNetworkOrder((PE_COMMAND_GETJOBLIST)));
+			byte [] commandBytes = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(PE_COMMAND_GETJOBLIST));
 			try
 			{
-				m_clientSocket.Send(dht, 4, SocketFlags.None);
+				m_clientSocket.Send(commandBytes, 4, SocketFlags.None);
 				m_clientSocket.ReceiveAll(cmdBuff);
 				if(IPAddress.NetworkToHostOrder( BitConverter.ToInt32(cmdBuff, 0)) != PE_COMMAND_JOBLIST )
 				{
@@ -1658,7 +1656,7 @@ namespace printQueueUI
 			Close_clientSocket();
 		}
 
-		private void disableSatausUpdate()
+		private void disableStatusUpdate()
 		{
 			if(Create_ClientSocket() == false)	return;
 			SendCommandToServer(PE_COMMAND_STATUSDISABLE, m_clientSocket);
