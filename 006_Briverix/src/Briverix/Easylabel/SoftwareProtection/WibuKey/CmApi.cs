@@ -92,8 +92,8 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 		public int GetRemoteContextBuffer(IntPtr hcmBox, uint flCtrl, uint[] pulFirmCodes, uint cbFirmCodes, byte[] pvMemBuffer, uint cbMemBuffer, out int pcbWritten)
 			=> dll.GetRemoteContextBuffer(hcmBox, flCtrl, pulFirmCodes, cbFirmCodes, pvMemBuffer, cbMemBuffer, out pcbWritten);
 
-		public int GetRemoteConext2(IntPtr hcmse, uint flCtrl, IntPtr pvRacFile, IntPtr pFirmCodes, uint numCodes)
-			=> dll.GetRemoteConext2(hcmse, flCtrl, pvRacFile, pFirmCodes, numCodes);
+		public int GetRemoteContext2(IntPtr hcmse, uint flCtrl, IntPtr pvRacFile, IntPtr pFirmCodes, uint numCodes)
+			=> dll.GetRemoteContext2(hcmse, flCtrl, pvRacFile, pFirmCodes, numCodes);
 
 		public int ExecuteRemoteUpdate(IntPtr hcmse, uint flCtrl, IntPtr pMemBuffer, uint cbMemBuffer, in CMFAS pCmFasSelect, uint cbCmFasSelect, out CMFAS pCmFasResult, uint cbCmFasResult, IntPtr pcbCmFasResultCount)
 			=> dll.ExecuteRemoteUpdate(hcmse, flCtrl, pMemBuffer, cbMemBuffer, pCmFasSelect, cbCmFasSelect, out pCmFasResult, cbCmFasResult, pcbCmFasResultCount);

@@ -56,7 +56,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             IntPtr pvDest,
             UInt32 destSize);
 
-        internal abstract int GetRemoteConext2(
+        internal abstract int GetRemoteContext2(
             IntPtr hcmse,
             uint flCtrl,
             IntPtr pvRacFile,
@@ -248,7 +248,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             IntPtr pvDest,
             UInt32 destSize) => CmGetInfo(hcmse, flCtrl, pvDest, destSize);
 
-        internal override int GetRemoteConext2(
+        internal override int GetRemoteContext2(
             IntPtr hcmse,
             uint flCtrl,
             IntPtr pvRacFile,
@@ -423,7 +423,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
             IntPtr pvDest,
             UInt32 destSize) => CmGetInfo(hcmse, flCtrl, pvDest, destSize);
 
-        internal override int GetRemoteConext2(
+        internal override int GetRemoteContext2(
             IntPtr hcmse,
             uint flCtrl,
             IntPtr pvRacFile,

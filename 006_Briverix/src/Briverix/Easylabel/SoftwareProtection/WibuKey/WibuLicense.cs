@@ -1039,7 +1039,7 @@ namespace Briverix.Easylabel.SoftwareProtection.WibuKey
 				// Wide-string path in unmanaged memory. It is freed in finally together with the
 				// handle.
 				pRtcFilename = Marshal.StringToHGlobalUni(path);
-				cmapi.GetRemoteConext2(cmHandle, 512, pRtcFilename, pCMDat, 1);
+				cmapi.GetRemoteContext2(cmHandle, 512, pRtcFilename, pCMDat, 1);
 			}
 			finally
 			{
