@@ -55,13 +55,11 @@ namespace printQueueUI
 
 		public bool SendOperationCommand(Socket MySocket )
 		{
-			byte[]  m_buf = new byte[4];
-
 			if(!MySocket.Connected)
 				return false;
 
             // HostToNetworkOrder puts the int in big-endian order before it goes on the wire.
-            m_buf = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(m_Command));
+            byte[] m_buf = BitConverter.GetBytes(IPAddress.HostToNetworkOrder(m_Command));
 			try 
 			{
 				MySocket.Send(m_buf, 4, SocketFlags.None);

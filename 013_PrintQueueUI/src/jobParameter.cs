@@ -77,7 +77,6 @@ namespace printQueueUI
         public void sendJobStatusParam(Socket socket)
         {
             byte[] m_buf       = new byte[3];
-            byte[] m_byteBuf   = new byte[4];
             byte[] m_strBuf    = new byte[520];
 
             
@@ -185,7 +184,7 @@ namespace printQueueUI
         public void sendJobStateParam(Socket socket)
         {
             byte[] m_buf = new byte[3];
-            byte[] m_para = new byte[4];
+            byte[] m_para;
     
             if(!socket.Connected)
             {
