@@ -259,7 +259,7 @@ namespace printQueueUI
             m_printFileNumber   = new JobStateParameter();
         }
 
-        public bool receiveJobParamer(Socket socket)
+        public bool receiveJobParameter(Socket socket)
         {
             if(!socket.Connected)
             {
@@ -286,9 +286,9 @@ namespace printQueueUI
         }
 
         /// <summary>
-        /// Must send the fields in the same order receiveJobParamer reads them.
+        /// Must send the fields in the same order receiveJobParameter reads them.
         /// </summary>
-        public void sendJobParamer(Socket socket)
+        public void sendJobParameter(Socket socket)
         {
             m_formatName.sendJobStatusParam(socket);
             m_quantity.sendJobStateParam(socket);

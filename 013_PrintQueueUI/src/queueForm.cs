@@ -116,7 +116,7 @@ namespace printQueueUI
 		private const string column5Width_Key = "column5Width", column6Width_Key = "column6Width", column7Width_Key = "column7Width";
 		private int defaultLocationX = 100, defaultLocationY = 100, formWidth = Screen.PrimaryScreen.Bounds.Width / 2, formHeight = Screen.PrimaryScreen.Bounds.Height / 2;
 		private ToolStripContainer toolStripContainer1;
-		private System.ComponentModel.BackgroundWorker backgroundWorker_Listern;
+		private System.ComponentModel.BackgroundWorker backgroundWorker_Listener;
 		private ToolStripMenuItem exitToolStripMenuItem;
 		private ContextMenuStrip contextMenuStrip_Job;
 		private ToolStripMenuItem editToolStripMenuItem1;
@@ -149,7 +149,7 @@ namespace printQueueUI
 				requireStatusUpdate();
 			}
 
-			backgroundWorker_Listern.RunWorkerAsync(null);
+			backgroundWorker_Listener.RunWorkerAsync(null);
 		 }
 
 			/// <summary>
@@ -242,7 +242,7 @@ namespace printQueueUI
 		}
 		
 		#region BackgroundWorker Private
-		private void backgroundWorker_Listern_DoWork(object sender, DoWorkEventArgs e)
+		private void backgroundWorker_Listener_DoWork(object sender, DoWorkEventArgs e)
 		{
 			if(!SetupServerSocket())
 			{
@@ -255,7 +255,7 @@ namespace printQueueUI
 
 		}
 
-		private void backgroundWorker_Listern_ProgressChanged(object sender, ProgressChangedEventArgs e)
+		private void backgroundWorker_Listener_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
 			int command=e.ProgressPercentage;
 			if(	command==PE_CMD_STARTING )		//Restart
@@ -305,12 +305,12 @@ namespace printQueueUI
 			theKey.SetValue(column6Width_Key, this.listView1.Columns[5].Width);
 			theKey.SetValue(column7Width_Key, this.listView1.Columns[6].Width);
 
-			if(backgroundWorker_Listern.CancellationPending == true)
+			if(backgroundWorker_Listener.CancellationPending == true)
 				return;
 			else
 			{
-				if(backgroundWorker_Listern.IsBusy == true)
-					backgroundWorker_Listern.CancelAsync();
+				if(backgroundWorker_Listener.IsBusy == true)
+					backgroundWorker_Listener.CancelAsync();
 			}
 
 			disableStatusUpdate();
@@ -817,7 +817,7 @@ namespace printQueueUI
 				m_clientSocket.ReceiveAll( cmdBuff, 4, SocketFlags.Partial );
 				if(  IPAddress.NetworkToHostOrder(  BitConverter.ToInt32( cmdBuff, 0 ) ) ==  PE_CMD_JOBDATA )
 				{
-					if( newPara.receiveJobParamer( m_clientSocket ) )
+					if( newPara.receiveJobParameter( m_clientSocket ) )
 					{
 						Close_clientSocket();
 						Form_EditJob jobDlg = new Form_EditJob(newPara, this.m_printerList);
@@ -827,7 +827,7 @@ namespace printQueueUI
 							newPara = jobDlg.m_jobPara;
 							JobOperationCMD operationUpdate = new JobOperationCMD(PE_CMD_UPDATEJOB, int.Parse(jobNum));
 							operationUpdate.SendOperationCommand(m_clientSocket);
-							newPara.sendJobParamer( m_clientSocket );
+							newPara.sendJobParameter( m_clientSocket );
 							Close_clientSocket();
 						}
 						else
@@ -993,7 +993,7 @@ namespace printQueueUI
 			this.statusStrip1 = new System.Windows.Forms.StatusStrip();
 			this.toolStripStatusLabel1 = new System.Windows.Forms.ToolStripStatusLabel();
 			this.toolStripContainer1 = new System.Windows.Forms.ToolStripContainer();
-			this.backgroundWorker_Listern = new System.ComponentModel.BackgroundWorker();
+			this.backgroundWorker_Listener = new System.ComponentModel.BackgroundWorker();
 			this.menuStrip1.SuspendLayout();
 			this.contextMenuStrip_Job.SuspendLayout();
 			this.toolStrip2.SuspendLayout();
@@ -1316,10 +1316,10 @@ namespace printQueueUI
 			this.toolStripContainer1.Text = "toolStripContainer1";
 			this.toolStripContainer1.TopToolStripPanel.Controls.Add(this.menuStrip1);
 			this.toolStripContainer1.TopToolStripPanel.Controls.Add(this.toolStrip2);
-			this.backgroundWorker_Listern.WorkerReportsProgress = true;
-			this.backgroundWorker_Listern.WorkerSupportsCancellation = true;
-			this.backgroundWorker_Listern.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Listern_DoWork);
-			this.backgroundWorker_Listern.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.backgroundWorker_Listern_ProgressChanged);
+			this.backgroundWorker_Listener.WorkerReportsProgress = true;
+			this.backgroundWorker_Listener.WorkerSupportsCancellation = true;
+			this.backgroundWorker_Listener.DoWork += new System.ComponentModel.DoWorkEventHandler(this.backgroundWorker_Listener_DoWork);
+			this.backgroundWorker_Listener.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.backgroundWorker_Listener_ProgressChanged);
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
@@ -1399,7 +1399,7 @@ namespace printQueueUI
 									if(theConnection.ReceiveAll(updateInfo.m_jobStatus, 4, SocketFlags.Partial)==4)
 									{
 										updateInfo.jobInformation.ReceiveJob(theConnection);
-										backgroundWorker_Listern.ReportProgress(command, updateInfo);
+										backgroundWorker_Listener.ReportProgress(command, updateInfo);
 									}
 								}
 							}
@@ -1422,13 +1422,13 @@ namespace printQueueUI
 								if(received != 0)
 								{
 									string str= Encoding.Unicode.GetString( bufsz, 0, received );
-									backgroundWorker_Listern.ReportProgress(command, str);
+									backgroundWorker_Listener.ReportProgress(command, str);
 								}
 							}
 						}
 						else
 						{
-							backgroundWorker_Listern.ReportProgress(command, null);
+							backgroundWorker_Listener.ReportProgress(command, null);
 						}
 					}
 					catch(SocketException)
