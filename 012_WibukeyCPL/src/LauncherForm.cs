@@ -161,7 +161,6 @@ namespace WibukeyCPL
                 // Local uses one null host entry, and Both appends the same null entry after the
                 // enumerated servers.
                 string[] serverHosts = new string[0];
-                WKBACCESS wkbAccess = new WKBACCESS();
                 WKBSERIAL[] serialnumbers;
                 WKBBOXDATA[] boxes = new WKBBOXDATA[255];   // we will get array ov boxes, each with a specific content,  set to 255 and can expand it if we need 
                 int foundBoxes = 0;
