@@ -199,7 +199,6 @@ namespace printQueueUI
             CommandSocket commandSocket;
             int recvLength;
             byte[] recvData;
-            int buttonCount = 0;
             Size funSize;
 
             funSize = this.funButtonSize();
